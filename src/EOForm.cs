@@ -507,15 +507,15 @@ namespace FPAnalysisTool
 
 				char[] charDelimiters = {','};
 
-				string[] strILFIDElements = strILFIDs.Split(charDelimiters);
+				string[] strILFIDElements = strILFIDs.Split(charDelimiters, StringSplitOptions.RemoveEmptyEntries);
 
-				// The item-reference count is the number of comma-separated entries. For example,
-				// ILFs "3,7" and EIFs "12" give 2 + 1 = 3.
+				// The item-reference count is the number of non-empty comma-separated entries. For
+				// example, ILFs "3,7" and EIFs "12" give 2 + 1 = 3, and ILFs "3" and EIFs "" give 1.
 				int nTotalItemRefs = strILFIDElements.Length;
 
 				string strEIFIDs = dataSet.Tables["ExternalOutputs"].Rows[0]["ContributingEIFs"].ToString();
 
-				string[] strEIFIDElements = strEIFIDs.Split(charDelimiters);
+				string[] strEIFIDElements = strEIFIDs.Split(charDelimiters, StringSplitOptions.RemoveEmptyEntries);
 
 				nTotalItemRefs += strEIFIDElements.Length;
 

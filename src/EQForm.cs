@@ -817,16 +817,15 @@ namespace FPAnalysisTool
 
 					// count the total ILFs for THIS EQ! The length of the /EQs contributing ILFs/EIFs.LENGTH + # of DETs
 					string strILFIDs = dataSetResults.Tables["ExternalInquiries"].Rows[0]["ContributingILFs"].ToString();
-					// Split returns one element more than the number of commas. "3,7" gives 2
-					// references, and this count plus the EIF count is passed as the file
-					// reference total.
+					// Only the non-empty pieces are counted: "3,7" gives 2 references and "" gives
+					// none, and this count plus the EIF count is passed as the file reference total.
 					char [] cvdStrings = {','};
-					string [] strILFIndices = strILFIDs.Split(cvdStrings);
+					string [] strILFIndices = strILFIDs.Split(cvdStrings, StringSplitOptions.RemoveEmptyEntries);
 					int nILFRefCount = strILFIndices.Length;
 
 					string strEIFIDs = dataSetResults.Tables["ExternalInquiries"].Rows[0]["ContributingEIFs"].ToString();
 					// same delimiter
-					string [] strEIFIndices = strEIFIDs.Split(cvdStrings);
+					string [] strEIFIndices = strEIFIDs.Split(cvdStrings, StringSplitOptions.RemoveEmptyEntries);
 					nILFRefCount += strEIFIndices.Length;
 
 					// get num of DETs that this EQ owns

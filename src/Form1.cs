@@ -207,7 +207,19 @@ namespace FPAnalysisTool
 		{
 			// Application.Run requires the single-threaded apartment set by STAThread for Windows
 			// Forms and OLE-based components.
+			// An exception in an event handler shows the exception dialog and lets the user go on,
+			// as .NET does on Windows; Mono would otherwise end the program.
+			Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(Application_ThreadException);
 			Application.Run(new Form1());
+		}
+
+		private static void Application_ThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
+		{
+			ThreadExceptionDialog exceptionDialog = new ThreadExceptionDialog( e.Exception );
+			if( exceptionDialog.ShowDialog() == DialogResult.Abort )
+			{
+				Application.Exit();
+			}
 		}
 
 		public void CheckILFCount()
