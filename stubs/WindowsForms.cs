@@ -14,6 +14,10 @@ namespace System.Windows.Forms {
         public new HitTestInfo HitTest(int x, int y) {
             return base.HitTest(x + 1, y + 1);
         }
+
+        public new HitTestInfo HitTest(Drawing.Point position) {
+            return HitTest(position.X, position.Y);
+        }
     }
 
     /// <summary>
