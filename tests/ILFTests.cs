@@ -8,7 +8,7 @@ public class ILFTests
     /// <summary>
     /// Adds an ILF through the list's Add ILF, with the given numbers of DETs and RETs.
     /// </summary>
-    public static void AddILF(ILFList list, string name, int dets, int rets)
+    static void AddILF(ILFList list, string name, int dets, int rets)
     {
         Gui.When<ILFsForm>(form =>
         {
