@@ -205,11 +205,11 @@ namespace FPAnalysisTool
 		[STAThread]
 		static void Main() 
 		{
-			// Application.Run requires the single-threaded apartment set by STAThread for Windows
-			// Forms and OLE-based components.
 			// An exception in an event handler shows the exception dialog and lets the user go on,
 			// as .NET does on Windows; Mono would otherwise end the program.
 			Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(Application_ThreadException);
+			// Application.Run requires the single-threaded apartment set by STAThread for Windows
+			// Forms and OLE-based components.
 			Application.Run(new Form1());
 		}
 
