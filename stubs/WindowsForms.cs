@@ -18,6 +18,21 @@ namespace System.Windows.Forms {
         public new HitTestInfo HitTest(Drawing.Point position) {
             return HitTest(position.X, position.Y);
         }
+
+        /// <summary>
+        /// Mono's OnEnter starts editing the current cell and its OnLeave ends that edit and commits the
+        /// current row, even when the grid has no row: entering an empty grid throws
+        /// IndexOutOfRangeException (Edit, GetCellBounds), leaving one throws NullReferenceException
+        /// without a DataSource (no ListManager) and IndexOutOfRangeException with an empty one
+        /// (EndEdit, InvalidateRowHeader). On .NET, entering and leaving a grid with no row does nothing.
+        /// </summary>
+        protected override void OnEnter(EventArgs e) {
+            if (ListManager != null && ListManager.Count > 0) base.OnEnter(e);
+        }
+
+        protected override void OnLeave(EventArgs e) {
+            if (ListManager != null && ListManager.Count > 0) base.OnLeave(e);
+        }
     }
 
     /// <summary>
