@@ -360,6 +360,9 @@ namespace FPAnalysisTool
 
 			EIsForm eiForm = new EIsForm( nBusinessProcessID, mainFormRef, true, nEIID );
 			eiForm.ShowDialog();
+
+			// Show the new name and count.
+			fillGridEIs();
 		}
 
 		/// <summary>
@@ -384,6 +387,9 @@ namespace FPAnalysisTool
 			command.Parameters.AddWithValue( "ExternalInputID", nEIID );
 			command.Connection = dcUtil.GetOpenedConnection();
 			command.ExecuteNonQuery();
+
+			// The grid no longer shows the deleted input, so its row can't be picked again.
+			fillGridEIs();
 		}
 
 		/// <summary>
@@ -447,14 +453,14 @@ namespace FPAnalysisTool
 			}
 
 			DBConnectionUtilities dcUtil = new DBConnectionUtilities( "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb" );
-			OleDbCommand selectCommand = new OleDbCommand( "SELECT BusinessProcessID FROM BusinessProcess WHERE Name = ?", dcUtil.GetOpenedConnection() );
+			OleDbCommand selectCommand = new OleDbCommand( "SELECT BusinessProcessID FROM BusinessProcess WHERE Name = ? ORDER BY BusinessProcessID", dcUtil.GetOpenedConnection() );
 			selectCommand.Parameters.AddWithValue( "Name", sName );
 			OleDbDataAdapter dbAdapter = new OleDbDataAdapter( selectCommand );
 			DataSet dbSet = new DataSet();
 			dbAdapter.Fill( dbSet, "BusinessProcess" );
 			// Names are looked up rather than IDs because the grid query does not select the ID;
-			// with duplicate names the first row the database returns is used.
-			return System.Convert.ToInt32( dbSet.Tables["BusinessProcess"].Rows[0]["BusinessProcessID"] );
+			// rows that share a name are told apart by their place among the rows of that name.
+			return System.Convert.ToInt32( dbSet.Tables["BusinessProcess"].Rows[getSameNameRowsAbove( dataGridBusinessProcesses, sName )]["BusinessProcessID"] );
 		}
 
 		/// <summary>
@@ -469,12 +475,34 @@ namespace FPAnalysisTool
 			}
 
 			DBConnectionUtilities dcUtil = new DBConnectionUtilities( "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb" );
-			OleDbCommand selectCommand = new OleDbCommand( "SELECT ExternalInputID FROM ExternalInput WHERE Name = ?", dcUtil.GetOpenedConnection() );
+			// The grid shows the inputs of the current business process only, so the lookup is
+			// limited to them.
+			OleDbCommand selectCommand = new OleDbCommand( "SELECT ExternalInputID FROM ExternalInput WHERE Name = ? AND BusinessProcessID = ? ORDER BY ExternalInputID", dcUtil.GetOpenedConnection() );
 			selectCommand.Parameters.AddWithValue( "Name", sName );
+			selectCommand.Parameters.AddWithValue( "BusinessProcessID", getBusinessProcessId() );
 			OleDbDataAdapter dbAdapter = new OleDbDataAdapter( selectCommand );
 			DataSet dbSet = new DataSet();
 			dbAdapter.Fill( dbSet, "ExternalInput" );
-			return System.Convert.ToInt32( dbSet.Tables["ExternalInput"].Rows[0]["ExternalInputID"] );
+			return System.Convert.ToInt32( dbSet.Tables["ExternalInput"].Rows[getSameNameRowsAbove( dataGridEIs, sName )]["ExternalInputID"] );
+		}
+
+		/// <summary>
+		/// How many rows above the current row of a grid box hold the same name. The grid and the
+		/// ID lookups both list rows in ID order, so this is the place of the current row among
+		/// the rows of its name.
+		/// </summary>
+		private int getSameNameRowsAbove( DataGrid grid, string sName )
+		{
+			DataTable gridTable = ((DataView)grid.DataSource).Table;
+			int nSameNameAbove = 0;
+			for( int nRow = 0; nRow < grid.CurrentRowIndex; nRow++ )
+			{
+				if( gridTable.Rows[nRow].ItemArray[0].ToString() == sName )
+				{
+					nSameNameAbove++;
+				}
+			}
+			return nSameNameAbove;
 		}
 
 		/// <summary>

@@ -34,8 +34,8 @@ namespace FPAnalysisTool
 		private System.Windows.Forms.Button buttonRemoveILF;
 
 		/// <summary>
-		/// Stays -1 until the closing handler has looked the input up by name. It holds the
-		/// database ID only after a saved dialog has closed.
+		/// Stays -1 until the input is saved, when its ID is read back. Closing a saved dialog
+		/// reads it again from the input's row.
 		/// </summary>
 		public int EIID
 		{
@@ -345,9 +345,9 @@ namespace FPAnalysisTool
 						string strSQL = "UPDATE ExternalInput SET ";
 						string strAssgmt1 = "UpdatingILFIDs = ?";
 						string strFilter = " WHERE (";
-						// The row is matched by Name, not by ID. This relies on the name
-						// identifying exactly one ExternalInput row.
-						strFilter += "Name = " + Utilities.SQLUtilities.ColumnValueFormat(textBoxName.Text) + ")";
+						// The row is matched by its ID, so inputs that share a name, or an
+						// unsaved rename in the name box, leave other rows alone.
+						strFilter += "ExternalInputID = " + (m_bBeingEdited? m_nEIIDForEdit:m_nEIID) + ")";
 						strSQL += strAssgmt1 + strFilter;
 						OleDbCommand strUpdateCmd = new OleDbCommand(strSQL);
 						strUpdateCmd.Parameters.Add(new OleDbParameter("UpdatingILFIDs", m_strUpdatingILFIDs));
@@ -497,15 +497,14 @@ namespace FPAnalysisTool
 				OleDbCommand strInsertCmd = null;
 				string strSQL = "SELECT * FROM ExternalInput";
 				string strExpr = " WHERE (";
-				strExpr += "Name = " + Utilities.SQLUtilities.ColumnValueFormat(textBoxName.Text) + ")";
+				strExpr += "ExternalInputID = " + (m_bBeingEdited? m_nEIIDForEdit:m_nEIID) + ")";
 				strSQL += strExpr;
 				OleDbDataAdapter oledbdaFPsTable = new OleDbDataAdapter(strSQL,
 					dbConnectionUtilities.GetOpenedConnection());
 				DataSet dsFPsTable = new DataSet();
 				oledbdaFPsTable.Fill(dsFPsTable, "ExternalInput");
-				// The ID is re-read by name because the name is what identifies the row at this
-				// point. If no row matches, Rows[0] throws IndexOutOfRangeException, which is not
-				// caught here.
+				// The row is read by its ID, not by the name box, which may hold an unsaved
+				// rename.
 				m_nEIID = Convert.ToInt32(dsFPsTable.Tables["ExternalInput"].Rows[0]["ExternalInputID"].ToString());
 
 				string strUpdatingILFIDs = dsFPsTable.Tables["ExternalInput"].Rows[0]["UpdatingILFIDs"].ToString();
@@ -550,8 +549,8 @@ namespace FPAnalysisTool
 
 		private void textBoxName_TextChanged(object sender, System.EventArgs e)
 		{
-			// Save is offered only while a name is present, because the name is the lookup key for
-			// the row.
+			// Save is offered only while a name is present, because the new row's ID is read back
+			// by its name.
 			if (textBoxName.Text.Length > 0)
 			{
 				buttonSaveEI.Enabled = true;
@@ -568,17 +567,20 @@ namespace FPAnalysisTool
 			if (!m_bBeingEdited)
 			{
 				string strSQL = "INSERT INTO ExternalInput (Name, Description, UpdatingILFIDs, BusinessProcessID) Values("
-					+ Utilities.SQLUtilities.ColumnValueFormat(textBoxName.Text) + Constants.StringConstants.columnValueDelimiter
-					+ Utilities.SQLUtilities.ColumnValueFormat(textBoxDescription.Text) + Constants.StringConstants.columnValueDelimiter
-					+ Utilities.SQLUtilities.ColumnValueFormat(m_strUpdatingILFIDs) + Constants.StringConstants.columnValueDelimiter
+					+ "?" + Constants.StringConstants.columnValueDelimiter
+					+ "?" + Constants.StringConstants.columnValueDelimiter
+					+ "?" + Constants.StringConstants.columnValueDelimiter
 					+ m_nBusinessProcessId
 					+ ")";
 				OleDbCommand strInsertCmd
 					= new OleDbCommand(strSQL);
+				strInsertCmd.Parameters.AddWithValue("@Name", textBoxName.Text);
+				strInsertCmd.Parameters.AddWithValue("@Description", textBoxDescription.Text);
+				strInsertCmd.Parameters.AddWithValue("@UpdatingILFIDs", m_strUpdatingILFIDs);
 				strInsertCmd.Connection = dbConnectionUtilities.GetOpenedConnection();
 				strInsertCmd.ExecuteNonQuery();
-				// After insert, name and description are locked. Later updates and the closing
-				// lookup find the row by this name, so it must not change.
+				// After insert, name and description are locked. The new row's ID is read back
+				// by this name below, and later updates and the closing lookup use that ID.
 				m_bSaved = true;
 				buttonAddILFs.Enabled = true;
 				((Button)sender).Enabled = false;
@@ -586,12 +588,13 @@ namespace FPAnalysisTool
 				textBoxDescription.Enabled = false;
 
 				// The INSERT does not return the new key, so it is read back by name. With several
-				// rows of the same name, the first row returned is used.
-				string strSQLToGetEIID = "SELECT ExternalInputID FROM ExternalInput WHERE Name = " 
-											+ Utilities.SQLUtilities.ColumnValueFormat(textBoxName.Text);
+				// rows of the same name, the newest, which is the one just inserted, is used.
+				string strSQLToGetEIID = "SELECT ExternalInputID FROM ExternalInput WHERE Name = ?" 
+											+ " ORDER BY ExternalInputID DESC";
 
 				OleDbDataAdapter oledbdaFPsTable = new OleDbDataAdapter(strSQLToGetEIID,
 					dbConnectionUtilities.GetOpenedConnection());
+				oledbdaFPsTable.SelectCommand.Parameters.AddWithValue("@Name", textBoxName.Text);
 				DataSet dsFPsTable = new DataSet();
 				oledbdaFPsTable.Fill(dsFPsTable, "ExternalInput");
 				if (dsFPsTable.Tables["ExternalInput"].Rows.Count > 0)
@@ -603,16 +606,17 @@ namespace FPAnalysisTool
 			else
 			{
 				string strSQLForUpdate1 = "UPDATE ExternalInput ";
-				string strSQLForUpdate2 = "SET Name = "
-					+ Utilities.SQLUtilities.ColumnValueFormat(textBoxName.Text) + Constants.StringConstants.columnValueDelimiter
-					+ "Description = "
-					+ Utilities.SQLUtilities.ColumnValueFormat(textBoxDescription.Text);
+				string strSQLForUpdate2 = "SET Name = ?"
+					+ Constants.StringConstants.columnValueDelimiter
+					+ "Description = ?";
 				// strSQLForUpdate2 ends without a space, so this text is concatenated directly
-				// onto the description value.
+				// onto the description marker.
 				String strExpr = "WHERE ExternalInputID = " +
 					m_nEIIDForEdit;
 				strSQLForUpdate1 += strSQLForUpdate2 + strExpr;
 				OleDbCommand strUpdateCmd = new OleDbCommand(strSQLForUpdate1);
+				strUpdateCmd.Parameters.AddWithValue("@Name", textBoxName.Text);
+				strUpdateCmd.Parameters.AddWithValue("@Description", textBoxDescription.Text);
 				strUpdateCmd.Connection = dbConnectionUtilities.GetOpenedConnection();
 				strUpdateCmd.ExecuteNonQuery();
 			}
@@ -625,8 +629,12 @@ namespace FPAnalysisTool
 			{
 				char[] charsToSplitForILFIDs = new char[] { ',' };
 				string[] strILFIDsToUpdate = m_strUpdatingILFIDs.Split(charsToSplitForILFIDs);
+				// An empty list clears the grid, so the last removed ILF no longer shows.
 				if (m_strUpdatingILFIDs.Equals(String.Empty))
+				{
+					dataGridILFs.DataSource = null;
 					return;
+				}
 				String strSQLForILFs = "SELECT Name, Description FROM ILF";
 				String strExprForILFs = " WHERE ILFID IN (";
 				for (int i = 0; i < strILFIDsToUpdate.Length; i++)
@@ -694,12 +702,12 @@ namespace FPAnalysisTool
 			// A DET is identified by its name plus its owning input, so equal names under other
 			// inputs are untouched.
 			String strDeleteCmd
-				= "DELETE FROM EIDET WHERE Name = "
-				+ Utilities.SQLUtilities.ColumnValueFormat(objContentOfColumn.ToString())
+				= "DELETE FROM EIDET WHERE Name = ?"
 				+ " AND Owner = "
 				+ (m_bBeingEdited? m_nEIIDForEdit:m_nEIID);
 			OleDbCommand strDeleteCmdStmt
 				= new OleDbCommand(strDeleteCmd);
+			strDeleteCmdStmt.Parameters.AddWithValue("@Name", objContentOfColumn.ToString());
 			strDeleteCmdStmt.Connection = dbConnectionUtilities.GetOpenedConnection();
 			strDeleteCmdStmt.ExecuteNonQuery();
 		}
@@ -741,10 +749,10 @@ namespace FPAnalysisTool
 				(DataView) dataGridILFs.DataSource;
 			Object objContentOfColumn = dvwSelectedILF.DataViewManager.DataSet.Tables["ILF"].Rows[hti.Row].ItemArray[0];
 			Utilities.DBConnectionUtilities dbConnectionUtilities = new Utilities.DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
-			string strSQL = "SELECT ILFID from ILF WHERE Name = "
-				+ Utilities.SQLUtilities.ColumnValueFormat(objContentOfColumn.ToString());
+			string strSQL = "SELECT ILFID from ILF WHERE Name = ?";
 			OleDbDataAdapter oledbdaILFsTable = new OleDbDataAdapter(strSQL,
 				dbConnectionUtilities.GetOpenedConnection());
+			oledbdaILFsTable.SelectCommand.Parameters.AddWithValue("@Name", objContentOfColumn.ToString());
 			DataSet dsILFsTable = new DataSet();
 			oledbdaILFsTable.Fill(dsILFsTable, "ILF");
 			// The grid shows names only, so the ID is looked up by ILF name. The first matching
@@ -769,14 +777,14 @@ namespace FPAnalysisTool
 						m_strUpdatingILFIDs += ",";
 				}
 				this.ILFsSelected = prevILFsSelected;
-				// The update runs even before the first save. With no matching name it affects no
-				// rows.
+				// The update runs even before the first save. With no saved row yet (ID -1) it
+				// affects no rows.
 				try
 				{
 					string strSQLForUpdate1 = "UPDATE ExternalInput SET ";
 					string strAssgmt1 = "UpdatingILFIDs = ?";
 					string strFilter = " WHERE (";
-					strFilter += "Name = " + Utilities.SQLUtilities.ColumnValueFormat(textBoxName.Text) + ")";
+					strFilter += "ExternalInputID = " + (m_bBeingEdited? m_nEIIDForEdit:m_nEIID) + ")";
 					strSQLForUpdate1 += strAssgmt1 + strFilter;
 					OleDbCommand strUpdateCmd = new OleDbCommand(strSQLForUpdate1);
 					strUpdateCmd.Parameters.Add(new OleDbParameter("UpdatingILFIDs", m_strUpdatingILFIDs));

@@ -447,17 +447,16 @@ namespace FPAnalysisTool
 
 				m_strILFIDs += ilfScreen.IndexOfILFToAdd;
 
-				// The EO row is located by name rather than EOID. This relies on the name being
-				// unchanged since the insert, which holds because Save disables the name box.
+				// The EO row is located by its ID, so an unsaved rename in the name box, or
+				// another EO of the same name, does not change where the list is stored.
 				string strSql = "UPDATE ExternalOutputs SET " + "ContributingILFs = ?" +
-					" WHERE (" + "Name = ?" + ")";
+					" WHERE (" + "EOID = " + (this.m_bBeingEdited ? this.m_nEOIDForEdit : this.m_nEOID) + ")";
 
 				OleDbCommand command = new OleDbCommand(strSql);
 
 				// OLE DB binds "?" placeholders by position, not by name, so these must be added
 				// in the same order as the placeholders in the SQL.
 				command.Parameters.AddWithValue("@ContributingILFs", m_strILFIDs);
-				command.Parameters.AddWithValue("@Name", this.textBoxName.Text);
 
 				command.Connection = connUtil.GetOpenedConnection();
 
@@ -474,9 +473,10 @@ namespace FPAnalysisTool
 			OleDbCommand command = null;
 			
 			// The form has no control box, so this button is the only way out; until the EO has
-			// been saved once, clicking it leaves the dialog open.
+			// been saved once, there is no row to count, and the dialog just closes.
 			if (!m_bSaved)
 			{
+				Close();
 				return;
 			}
 
@@ -486,21 +486,19 @@ namespace FPAnalysisTool
 
 				string strSql = "SELECT * FROM ExternalOutputs";
 
-				string whereClause = " WHERE (" + "Name = ?" + ")";
+				string whereClause = " WHERE (" + "EOID = " + (this.m_bBeingEdited ? this.m_nEOIDForEdit : this.m_nEOID) + ")";
 
 				strSql = strSql + whereClause;
 
 				OleDbDataAdapter dataAdapter = new OleDbDataAdapter(strSql, connUtil.GetOpenedConnection());
 
-				dataAdapter.SelectCommand.Parameters.AddWithValue("@Name", this.textBoxName.Text);
-
 				DataSet dataSet = new DataSet();
 
 				dataAdapter.Fill(dataSet, "ExternalOutputs");
 
-				// The row is found by the current name because the name box is locked once saved.
-				// The first matching row supplies the EOID used for the EODET lookup and the
-				// FPCount update.
+				// The row is found by its ID, not by the name box, which in edit mode may hold an
+				// unsaved rename. It supplies the EOID used for the EODET lookup and the FPCount
+				// update.
 				m_nEOID = Convert.ToInt32(dataSet.Tables["ExternalOutputs"].Rows[0]["EOID"].ToString());
 
 				string strILFIDs = dataSet.Tables["ExternalOutputs"].Rows[0]["ContributingILFs"].ToString();
@@ -552,11 +550,12 @@ namespace FPAnalysisTool
 			}
 			catch (OleDbException oleErr)
 			{
+				MessageBox.Show(this, oleErr.Message, "FP Count Not Updated");
 				return;
 			}
 			finally
 			{
-				// Runs on success and after a swallowed OleDbException alike, so the dialog closes
+				// Runs on success and after a reported OleDbException alike, so the dialog closes
 				// even when the FP count could not be recalculated.
 				Close();
 			}
@@ -568,13 +567,12 @@ namespace FPAnalysisTool
 
 			string strSql = "SELECT EOID FROM ExternalOutputs";
 
-			string whereClause = " WHERE (" + "Name = ?" + ")";
+			// By ID, as in the other handlers: the name box may hold an unsaved rename.
+			string whereClause = " WHERE (" + "EOID = " + (this.m_bBeingEdited ? this.m_nEOIDForEdit : this.m_nEOID) + ")";
 
 			strSql = strSql + whereClause;
 
 			OleDbDataAdapter dataAdapter = new OleDbDataAdapter(strSql, connUtil.GetOpenedConnection());
-
-			dataAdapter.SelectCommand.Parameters.AddWithValue("@Name", this.textBoxName.Text);
 
 			DataSet dataSet = new DataSet();
 
@@ -616,8 +614,8 @@ namespace FPAnalysisTool
         
 				command.ExecuteNonQuery();
 
-				// Marking the form saved enables Close, and the Add buttons become usable. Name
-				// and description are then frozen so later lookups by Name still find this row.
+				// Marking the form saved makes Close count the FPs, and the Add buttons become
+				// usable. Name and description are then frozen; the row's ID is read back below.
 				this.m_bSaved = true;
 
 				this.buttonAddILFs.Enabled = true;
@@ -627,7 +625,8 @@ namespace FPAnalysisTool
 				this.textBoxDescription.Enabled = false;
 
 				// get the ID of the EO so that we can reference it when the user clicks the Add ... buttons.
-				string strIDSql = "SELECT EOID FROM ExternalOutputs" + " WHERE Name = ?";
+				// With several EOs of this name, the newest is the one just inserted.
+				string strIDSql = "SELECT EOID FROM ExternalOutputs" + " WHERE Name = ?" + " ORDER BY EOID DESC";
 
 				OleDbDataAdapter dataAdapter = new OleDbDataAdapter(strIDSql, connUtil.GetOpenedConnection());
 
@@ -768,6 +767,7 @@ namespace FPAnalysisTool
 					}
 					catch (OleDbException oleErr)
 					{
+						MessageBox.Show(this, oleErr.Message, "ILFs Not Loaded");
 					}
 				}
 				
@@ -814,6 +814,7 @@ namespace FPAnalysisTool
 						}
 						catch (OleDbException oleErr)
 						{
+							MessageBox.Show(this, oleErr.Message, "EIFs Not Loaded");
 						}
 					}
 
@@ -869,12 +870,11 @@ namespace FPAnalysisTool
 				m_strEIFIDs += eifScreen.IndexOfEIFToAdd;
 
 				string strSql = "UPDATE ExternalOutputs SET " + "ContributingEIFs = ?" +
-					" WHERE (" + "Name = ?" + ")";
+					" WHERE (" + "EOID = " + (this.m_bBeingEdited ? this.m_nEOIDForEdit : this.m_nEOID) + ")";
 
 				OleDbCommand command = new OleDbCommand(strSql);
 
 				command.Parameters.AddWithValue("@ContributingEIFs", m_strEIFIDs);
-				command.Parameters.AddWithValue("@Name", this.textBoxName.Text);
 
 				command.Connection = connUtil.GetOpenedConnection();
 
@@ -970,12 +970,11 @@ namespace FPAnalysisTool
 				{
 					// The grid is not reloaded here; Refresh shows the change.
 					string strSql = "UPDATE ExternalOutputs SET " + "ContributingEIFs = ?" +
-						" WHERE (" + "Name = ?" + ")";
+						" WHERE (" + "EOID = " + (this.m_bBeingEdited ? this.m_nEOIDForEdit : this.m_nEOID) + ")";
 
 					OleDbCommand command = new OleDbCommand(strSql);
 
 					command.Parameters.AddWithValue("@ContributingEIFs", this.m_strEIFIDs);
-					command.Parameters.AddWithValue("@Name", this.textBoxName.Text);
 
 					command.Connection = connUtil.GetOpenedConnection();
 
@@ -1115,12 +1114,11 @@ namespace FPAnalysisTool
 				try
 				{
 					string strSql = "UPDATE ExternalOutputs SET " + "ContributingILFs = ?" +
-						" WHERE (" + "Name = ?" + ")";
+						" WHERE (" + "EOID = " + (this.m_bBeingEdited ? this.m_nEOIDForEdit : this.m_nEOID) + ")";
 
 					OleDbCommand command = new OleDbCommand(strSql);
 
 					command.Parameters.AddWithValue("@ContributingILFs", this.m_strILFIDs);
-					command.Parameters.AddWithValue("@Name", this.textBoxName.Text);
 
 					command.Connection = connUtil.GetOpenedConnection();
 
@@ -1218,7 +1216,7 @@ namespace FPAnalysisTool
 
 		private void textBoxName_TextChanged(object sender, System.EventArgs e)
 		{
-			// Save requires a non-empty name, because the name is used later to locate the row.
+			// Save requires a non-empty name, because the new row's ID is read back by its name.
 			if (this.textBoxName.Text.Length > 0)
 			{
 				this.buttonApply.Enabled = true;

@@ -172,7 +172,7 @@ namespace FPAnalysisTool
 			}
 			catch(OleDbException le)
 			{
-                le.ToString();
+                MessageBox.Show(this, le.Message, "EOs Not Reloaded");
 			}
 			return;
 		}
@@ -231,19 +231,27 @@ namespace FPAnalysisTool
 			// The grid row index is used directly against the table's Rows; this holds because
 			// sorting is off, so view order matches table order.
 			object itemArray = dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[hti.Row].ItemArray.GetValue(0);
+			// Outputs that share a name are told apart by their place among the rows of that
+			// name, which the grid and the lookup below both list in EOID order.
+			int nSameNameAbove = 0;
+			for(int nRow = 0; nRow < hti.Row; nRow++)
+				if(dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[nRow].ItemArray.GetValue(0).Equals(itemArray))
+					nSameNameAbove++;
 			string selectStmt = "SELECT EOID FROM ExternalOutputs WHERE ";
-			selectStmt += "Name = ?";
+			selectStmt += "Name = ? ORDER BY EOID";
 			OleDbCommand selectCmd = new OleDbCommand(selectStmt, gUtilities.GetOpenedConnection());
 			selectCmd.Parameters.AddWithValue("@Name", itemArray.ToString());
 			OleDbDataAdapter adapter = new OleDbDataAdapter(selectCmd);
 			DataSet thisDS = new DataSet();
 			adapter.Fill(thisDS, "ExternalOutputs");
-			// The EOID comes from a second lookup by Name, the grid's first column; if two outputs
-			// share a name, the first returned row wins, and no match throws here.
-			int nEOID = Convert.ToInt32(thisDS.Tables["ExternalOutputs"].Rows[0]["EOID"]);
+			// The EOID comes from a second lookup by Name, the grid's first column, taking the
+			// row of that name at the selected row's place.
+			int nEOID = Convert.ToInt32(thisDS.Tables["ExternalOutputs"].Rows[nSameNameAbove]["EOID"]);
 			EOForm thisFrm = new EOForm(this.mainFormRef, true, nEOID);
-			// The grid is not reloaded after editing, so changes appear only after Refresh.
 			thisFrm.ShowDialog();
+			// The grid is reloaded after editing, so it shows the new name and count, and its
+			// rows stay in step with the table for the next lookup.
+			buttonRefresh_Click(sender, e);
 		}
 
 		private void buttonDeleteEO_Click(object sender, System.EventArgs e)
@@ -270,15 +278,19 @@ namespace FPAnalysisTool
 			DBConnectionUtilities gUtilities = new DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
 
 			object itemArray = dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[hti.Row].ItemArray.GetValue(0);
+			int nSameNameAbove = 0;
+			for(int nRow = 0; nRow < hti.Row; nRow++)
+				if(dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[nRow].ItemArray.GetValue(0).Equals(itemArray))
+					nSameNameAbove++;
 			string selectStmt = "SELECT EOID FROM ExternalOutputs WHERE ";
-			selectStmt += "Name = ?";
+			selectStmt += "Name = ? ORDER BY EOID";
 			OleDbCommand selectCmd = new OleDbCommand(selectStmt, gUtilities.GetOpenedConnection());
 			selectCmd.Parameters.AddWithValue("@Name", itemArray.ToString());
 			OleDbDataAdapter adapter = new OleDbDataAdapter(selectCmd);
 			DataSet thisDS = new DataSet();
 			adapter.Fill(thisDS, "ExternalOutputs");
-			// Same name-to-ID lookup as in edit; an empty result throws on Rows[0].
-			string nEOIDtmp = thisDS.Tables["ExternalOutputs"].Rows[0]["EOID"].ToString();
+			// Same name-to-ID lookup as in edit.
+			string nEOIDtmp = thisDS.Tables["ExternalOutputs"].Rows[nSameNameAbove]["EOID"].ToString();
 			int nEOID = Convert.ToInt32(nEOIDtmp);
 
 			// Delete the EO itself.
@@ -289,9 +301,9 @@ namespace FPAnalysisTool
 			deleteStmt += nEOID;
 			OleDbCommand deleteCmd = new OleDbCommand(deleteStmt);
 			deleteCmd.Connection = gUtilities.GetOpenedConnection();
-			// The grid is not reloaded after the delete, so the row stays visible until Refresh is
-			// pressed.
 			deleteCmd.ExecuteNonQuery();
+			// The grid is reloaded after the delete, so the deleted row can't be picked again.
+			buttonRefresh_Click(sender, e);
 		}
 	}
 }

@@ -80,4 +80,39 @@ public class BusinessProcessTests
             Assert.Equal(1L, Db.Value("SELECT COUNT(*) FROM ExternalInput"));
         });
     }
+
+    [Fact]
+    public void EIsThatShareANameKeepTheirOwnFilesDETsAndCounts()
+    {
+        Fresh.Database();
+        Db.Execute("INSERT INTO ILF (Name, Description, FPCount) VALUES ('Customer', '', 7), ('Order', '', 7), ('Product', '', 7)");
+        Db.Execute("INSERT INTO BusinessProcess (Name, Description) VALUES ('Order entry', '')");
+        Gui.Run(() =>
+        {
+            var main = new Form1();
+            main.Show();
+            Gui.Click(main, "buttonBusinessProcesses");
+            var list = main.MdiChildren.OfType<BusinessProcessList>().Single();
+            Gui.Select(list, "dataGridBusinessProcesses", 0);
+
+            // 1 DET and 1 ILF give 3; 5 DETs and 3 ILFs give 6.
+            AddEI(list, "Take customer's order", new[] { "Customer" }, 1);
+            AddEI(list, "Take customer's order", new[] { "Order", "Product", "Customer" }, 5);
+            Assert.Equal(new[] { "3", "6" }, Gui.Column(list, "dataGridEIs", "FPCount"));
+            Assert.Equal(5L, Db.Value("SELECT COUNT(*) FROM EIDET WHERE Owner = 2"));
+
+            // The second EI, renamed in the box but not saved, loses Customer: 5 DETs and 2 ILFs give 4.
+            Gui.Select(list, "dataGridEIs", 1);
+            Gui.When<EIsForm>(form =>
+            {
+                Gui.Type(form, "textBoxName", "Take order");
+                Gui.Select(form, "dataGridILFs", 0);
+                Gui.Click(form, "buttonRemoveILF");
+                Gui.Click(form, "buttonClose");
+            });
+            Gui.Click(list, "buttonEditEI");
+            Assert.Equal(new object[] { "1", 3L }, Db.Query("SELECT UpdatingILFIDs, FPCount FROM ExternalInput WHERE ExternalInputID = 1").Rows[0].ItemArray);
+            Assert.Equal(new object[] { "Take customer's order", "2,3", 4L }, Db.Query("SELECT Name, UpdatingILFIDs, FPCount FROM ExternalInput WHERE ExternalInputID = 2").Rows[0].ItemArray);
+        });
+    }
 }
