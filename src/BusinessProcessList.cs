@@ -361,8 +361,10 @@ namespace FPAnalysisTool
 			EIsForm eiForm = new EIsForm( nBusinessProcessID, mainFormRef, true, nEIID );
 			eiForm.ShowDialog();
 
-			// Show the new name and count.
+			// Show the new name and count; the edited row stays the current one.
+			int nCurrentRow = dataGridEIs.CurrentRowIndex;
 			fillGridEIs();
+			dataGridEIs.CurrentRowIndex = nCurrentRow;
 		}
 
 		/// <summary>

@@ -250,8 +250,10 @@ namespace FPAnalysisTool
 			EOForm thisFrm = new EOForm(this.mainFormRef, true, nEOID);
 			thisFrm.ShowDialog();
 			// The grid is reloaded after editing, so it shows the new name and count, and its
-			// rows stay in step with the table for the next lookup.
+			// rows stay in step with the table for the next lookup; the edited row stays current.
+			int nCurrentRow = dataGridEOs.CurrentRowIndex;
 			buttonRefresh_Click(sender, e);
+			dataGridEOs.CurrentRowIndex = nCurrentRow;
 		}
 
 		private void buttonDeleteEO_Click(object sender, System.EventArgs e)
