@@ -51,14 +51,15 @@ namespace FPAnalysisTool
 			if(this.m_bBeingEdited)
 			{
 				DBConnectionUtilities gUtilities = new DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
-				string selectStmt = "SELECT EIDETID FROM EIDET WHERE Name = ?";
+				string selectStmt = "SELECT EIDETID FROM EIDET WHERE Name = ? AND Owner = ?";
 				OleDbCommand selectCmd = new OleDbCommand(selectStmt, gUtilities.GetOpenedConnection());
 				selectCmd.Parameters.AddWithValue("@Name", name);
+				selectCmd.Parameters.AddWithValue("@Owner", owner);
 				OleDbDataAdapter adapter = new OleDbDataAdapter(selectCmd);
 				DataSet thisDS = new DataSet();
 				adapter.Fill(thisDS, "EIDET");
-				// Finds the element's ID by name alone, not by owner, so when names repeat across
-				// inputs the first match is taken; no match throws.
+				// Finds the element's ID by name within its owner, so equal names under other
+				// inputs are passed over.
 				m_nDETID = Convert.ToInt32(thisDS.Tables["EIDET"].Rows[0]["EIDETID"]);
 
 				this.textBoxName.Text = name;
@@ -193,8 +194,8 @@ namespace FPAnalysisTool
 			}
 			else
 			{
-				// Restricting by Owner as well as EIDETID means an ID found for another input's
-				// element of the same name updates no rows.
+				// Restricting by Owner as well as EIDETID keeps the update to an element of
+				// this input.
 				string updateStmt = "UPDATE EIDET SET Name = ?" +
 					StringConstants.columnValueDelimiter +
 					" Description = ?" +

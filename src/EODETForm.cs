@@ -51,14 +51,15 @@ namespace FPAnalysisTool
 			if(this.m_bBeingEdited)
 			{
 				DBConnectionUtilities gUtilities = new DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
-				string selectStmt = "SELECT EODETID FROM EODET WHERE Name = ?";
+				string selectStmt = "SELECT EODETID FROM EODET WHERE Name = ? AND Owner = ?";
 				OleDbCommand selectCmd = new OleDbCommand(selectStmt, gUtilities.GetOpenedConnection());
 				selectCmd.Parameters.AddWithValue("@Name", name);
+				selectCmd.Parameters.AddWithValue("@Owner", owner);
 				OleDbDataAdapter adapter = new OleDbDataAdapter(selectCmd);
 				DataSet thisDS = new DataSet();
 				adapter.Fill(thisDS, "EODET");
-				// Finds the element's ID by name alone, not by owner, so when names repeat across
-				// outputs the first match is taken; no match throws.
+				// Finds the element's ID by name within its owner, so equal names under other
+				// outputs are passed over.
 				m_nDETID = Convert.ToInt32(thisDS.Tables["EODET"].Rows[0]["EODETID"]);
 
 				this.textBoxName.Text = name;
@@ -193,8 +194,8 @@ namespace FPAnalysisTool
 			}
 			else
 			{
-				// Restricting by Owner as well as EODETID means an ID found for another output's
-				// element of the same name updates no rows.
+				// Restricting by Owner as well as EODETID keeps the update to an element of
+				// this output.
 				string updateStmt = "UPDATE EODET SET Name = ?" +
 					StringConstants.columnValueDelimiter +
 					" Description = ?" +

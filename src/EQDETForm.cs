@@ -51,14 +51,14 @@ namespace FPAnalysisTool
 			if(this.m_bBeingEdited)
 			{
 				DBConnectionUtilities gUtilities = new DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
-				string selectStmt = "SELECT EQDETID FROM EQDET WHERE Name = ?";
+				string selectStmt = "SELECT EQDETID FROM EQDET WHERE Name = ? AND Owner = " + owner;
 				OleDbCommand selectCmd = new OleDbCommand(selectStmt, gUtilities.GetOpenedConnection());
 				selectCmd.Parameters.AddWithValue("@Name", name);
 				OleDbDataAdapter adapter = new OleDbDataAdapter(selectCmd);
 				DataSet thisDS = new DataSet();
 				adapter.Fill(thisDS, "EQDET");
-				// Finds the element's ID by name alone, not by owner, so when names repeat across
-				// inquiries the first match is taken; no match throws.
+				// Finds the element's ID by name within its owner, so equal names under other
+				// inquiries are passed over.
 				m_nDETID = Convert.ToInt32(thisDS.Tables["EQDET"].Rows[0]["EQDETID"]);
 
 				this.textBoxName.Text = name;
@@ -194,8 +194,8 @@ namespace FPAnalysisTool
 			}
 			else
 			{
-				// Restricting by Owner as well as EQDETID means an ID found for another inquiry's
-				// element of the same name updates no rows.
+				// Restricting by Owner as well as EQDETID keeps the update to an element of
+				// this inquiry.
 				string updateStmt = "UPDATE EQDET SET Name = ?" +
 					StringConstants.columnValueDelimiter +
 					" Description = ?" +

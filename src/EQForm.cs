@@ -407,17 +407,17 @@ namespace FPAnalysisTool
 					m_strILFIDs += ",";
 				m_strILFIDs += screenILFSelection.IndexOfILFToAdd;
 
-				// once added, then the EQID should also know, update it
+				// once added, then the EQID should also know, update it (by ID: the name box may
+				// hold an unsaved rename, and other EQs may share the name)
 				string strEQSQLCommandForInquiryILF = "UPDATE ExternalInquiries SET " + 
 					"ContributingILFs = ?" +
 					" WHERE (" +
-					"Name = ?" +
+					"EQID = " + ((m_bBeingEdited == true) ? m_nEQIDForEdit : m_nEQID) +
 					")";
 
 				System.Data.OleDb.OleDbCommand oleDbCmdInsertEQName =
 					new System.Data.OleDb.OleDbCommand(strEQSQLCommandForInquiryILF);
 				oleDbCmdInsertEQName.Parameters.AddWithValue("@ContributingILFs", m_strILFIDs);
-				oleDbCmdInsertEQName.Parameters.AddWithValue("@Name", textBoxName.Text);
 				oleDbCmdInsertEQName.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
 
 				oleDbCmdInsertEQName.ExecuteNonQuery();
@@ -438,7 +438,7 @@ namespace FPAnalysisTool
 			string strSQLCommand = "SELECT EQID FROM ExternalInquiries";
 			string strWhereClause =
 				" WHERE (" +
-				"Name = ?" +
+				"EQID = " + ((m_bBeingEdited == true) ? m_nEQIDForEdit : m_nEQID) +
 				")";
 
 			strSQLCommand += strWhereClause;
@@ -446,14 +446,13 @@ namespace FPAnalysisTool
 			// create the actual command:
 			System.Data.OleDb.OleDbDataAdapter oleDbAdapter = new System.Data.OleDb.OleDbDataAdapter(strSQLCommand,
 				dbConnectionUtilities_EQ.GetOpenedConnection());
-			oleDbAdapter.SelectCommand.Parameters.AddWithValue("@Name", textBoxName.Text);
 			System.Data.DataSet dataSetResults = new System.Data.DataSet();
 
 			oleDbAdapter.Fill(dataSetResults, "ExternalInquiries");
 			// get the ID, if there is one:
 			int nEQID = -1;
-			// This takes the first row with this name. It relies on the EQ having been saved under
-			// exactly this name before Add DET was enabled.
+			// The row is found by the ID read back at save (or the edited ID), not by the name
+			// box, which may hold an unsaved rename.
 			nEQID = System.Convert.ToInt32(dataSetResults.Tables["ExternalInquiries"].Rows[0]["EQID"].ToString());
             // call the form
             EQDETForm screenEQDET = new EQDETForm(nEQID, false, "", "");
@@ -492,7 +491,7 @@ namespace FPAnalysisTool
 			    // enable the ability to add new DETs
 			    m_bSaved = true;
 			    // Once the row exists, name and description are locked. The ILF, EIF and DET
-			    // updates that follow all locate the row by Name.
+			    // updates that follow all locate the row by the ID read back below.
 			    buttonAddILFs.Enabled = true;
 			    buttonAddEIFs.Enabled = true;
 			    ((Button)sender).Enabled = false;	// buttonApply
@@ -501,9 +500,10 @@ namespace FPAnalysisTool
 
 			    // Need to set the new EQ ID as well, get EQID from the name, pretend it's an edit action:
 			    strSQLCommand = "SELECT EQID FROM ExternalInquiries" +
-				    " WHERE Name = " + SQLUtilities.ColumnValueFormat(textBoxName.Text);
+				    " WHERE Name = ?" + " ORDER BY EQID DESC";
 			    System.Data.OleDb.OleDbDataAdapter oleDbAdapter = new System.Data.OleDb.OleDbDataAdapter(strSQLCommand, 
 				    dbConnectionUtilities_EQ.GetOpenedConnection());
+			    oleDbAdapter.SelectCommand.Parameters.AddWithValue("@Name", textBoxName.Text);
 			    System.Data.DataSet dataSetResults = new System.Data.DataSet();
 
 			    oleDbAdapter.Fill(dataSetResults, "ExternalInquiries");
@@ -511,8 +511,9 @@ namespace FPAnalysisTool
 			    // get the EQID for this one
 			    if(dataSetResults.Tables["ExternalInquiries"].Rows.Count > 0)
 			    {
-				    // The ID is read back by name because the INSERT does not return the new key.
-				    // DET refresh and delete use it in add mode.
+				    // The ID is read back by name because the INSERT does not return the new key;
+				    // the newest row of the name is the one just inserted. Every later step of add
+				    // mode uses it.
 				    m_nEQID = System.Convert.ToInt32(dataSetResults.Tables["ExternalInquiries"].Rows[0][0].ToString());
 			    }//end if
             } // when editing, only name and description are updated here; ILFs, EIFs, DETs are changed separately
@@ -520,11 +521,13 @@ namespace FPAnalysisTool
 			{
 				// get the EQID for the edit
 				string strSQLUpdateILFNameDescription = "UPDATE ExternalInquiries " +
-					"SET Name = " + SQLUtilities.ColumnValueFormat(textBoxName.Text) + Constants.StringConstants.columnValueDelimiter +
-					"Description = " + SQLUtilities.ColumnValueFormat(textBoxDescription.Text);
+					"SET Name = ?" + Constants.StringConstants.columnValueDelimiter +
+					"Description = ?";
 				strSQLUpdateILFNameDescription += "WHERE EQID = " + m_nEQIDForEdit;
 				System.Data.OleDb.OleDbCommand oleDbCmdUpdateValues =
 					new System.Data.OleDb.OleDbCommand(strSQLUpdateILFNameDescription);
+				oleDbCmdUpdateValues.Parameters.AddWithValue("@Name", textBoxName.Text);
+				oleDbCmdUpdateValues.Parameters.AddWithValue("@Description", textBoxDescription.Text);
 				oleDbCmdUpdateValues.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
 				oleDbCmdUpdateValues.ExecuteNonQuery();
 			}//end else
@@ -567,13 +570,12 @@ namespace FPAnalysisTool
 				string strEQSQLCommandForInquiryEIF = "UPDATE ExternalInquiries SET " + 
 					"ContributingEIFs = ?" +
 					" WHERE (" +
-					"Name = ?" +
+					"EQID = " + ((m_bBeingEdited == true) ? m_nEQIDForEdit : m_nEQID) +
 					")";
 
 				System.Data.OleDb.OleDbCommand oleDbCmdInsertEQName =
 					new System.Data.OleDb.OleDbCommand(strEQSQLCommandForInquiryEIF);
 				oleDbCmdInsertEQName.Parameters.AddWithValue("@ContributingEIFs", m_strEIFIDs);
-				oleDbCmdInsertEQName.Parameters.AddWithValue("@Name", textBoxName.Text);
 				oleDbCmdInsertEQName.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
 
 				oleDbCmdInsertEQName.ExecuteNonQuery();
@@ -778,7 +780,7 @@ namespace FPAnalysisTool
 
 		private void textBoxName_TextChanged(object sender, System.EventArgs e)
 		{
-			// An EQ can't be saved without a name, because later steps find its row by Name.
+			// An EQ can't be saved without a name, because its new row's ID is read back by Name.
 			if(textBoxName.Text.Length > 0)
 			{
 				buttonApply.Enabled = true;
@@ -800,16 +802,15 @@ namespace FPAnalysisTool
 
 					string strSQLCommand = "SELECT * FROM ExternalInquiries";
 					string strWhereClause = " WHERE (" +
-						"Name = ?" + ")";
+						"EQID = " + ((m_bBeingEdited == true) ? m_nEQIDForEdit : m_nEQID) + ")";
 
 					System.Data.OleDb.OleDbDataAdapter oleDbAdapter = new System.Data.OleDb.OleDbDataAdapter(strSQLCommand + strWhereClause, 
 						dbConnectionUtilities_EQ.GetOpenedConnection());
-					oleDbAdapter.SelectCommand.Parameters.AddWithValue("@Name", textBoxName.Text);
 					System.Data.DataSet dataSetResults = new System.Data.DataSet();
 					oleDbAdapter.Fill(dataSetResults, "ExternalInquiries");
 
-					// The ID is read again from the stored row, by the current name, because the
-					// count below needs it in both add and edit mode.
+					// The stored row is read by its ID, not by the name box, which may hold an
+					// unsaved rename; the count below needs it in both add and edit mode.
 					m_nEQID = System.Convert.ToInt32(dataSetResults.Tables["ExternalInquiries"].Rows[0]["EQID"].ToString());
 
 					// !NOW FOR THE TRICKY PART! COUNT THE NUMBER OF FPS!
@@ -989,9 +990,10 @@ namespace FPAnalysisTool
 
 			DBConnectionUtilities dbConnectionUtilities_EQ = new DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
 			// get the EIF ID, by getting the EIFID associated with the name of the EIF
-			string strSQLCommandForEIFID = "SELECT EIFID from EIF WHERE Name = " + SQLUtilities.ColumnValueFormat(strNameOfEIFToRemove.ToString());
+			string strSQLCommandForEIFID = "SELECT EIFID from EIF WHERE Name = ?";
 			System.Data.OleDb.OleDbDataAdapter oleDbDataAdapterForEIFID = new System.Data.OleDb.OleDbDataAdapter(strSQLCommandForEIFID,
 				dbConnectionUtilities_EQ.GetOpenedConnection());
+			oleDbDataAdapterForEIFID.SelectCommand.Parameters.AddWithValue("@Name", strNameOfEIFToRemove.ToString());
 			System.Data.DataSet dataSetResultsForEIFID = new System.Data.DataSet();
 
 			oleDbDataAdapterForEIFID.Fill(dataSetResultsForEIFID, "EIF");
@@ -1028,14 +1030,15 @@ namespace FPAnalysisTool
 				// have to update everytime to ensure synchronization
 				try
 				{
-					// The row is again located by Name, matching how Add EIF stored the list.
+					// The row is again located by its ID, matching how Add EIF stored the list.
 					string strEQSQLCommandRemoveEIFID = "UPDATE ExternalInquiries SET " + 
-						"ContributingEIFs = '" + m_strEIFIDs + "'" +
+						"ContributingEIFs = ?" +
 						" WHERE (" +
-						"Name = " + SQLUtilities.ColumnValueFormat(textBoxName.Text) + ")";
+						"EQID = " + ((m_bBeingEdited == true) ? m_nEQIDForEdit : m_nEQID) + ")";
 
 					System.Data.OleDb.OleDbCommand oleDbCmdRemoveEIFIDConnection =
 						new System.Data.OleDb.OleDbCommand(strEQSQLCommandRemoveEIFID);
+					oleDbCmdRemoveEIFIDConnection.Parameters.AddWithValue("@ContributingEIFs", m_strEIFIDs);
 					oleDbCmdRemoveEIFIDConnection.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
 
 					oleDbCmdRemoveEIFIDConnection.ExecuteNonQuery();
@@ -1079,9 +1082,10 @@ namespace FPAnalysisTool
 
 			DBConnectionUtilities dbConnectionUtilities_EQ = new DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
 			// get the ILF ID, by getting the ILFID associated with the name of the ILF
-			string strSQLCommandForILFID = "SELECT ILFID from ILF WHERE Name = " + SQLUtilities.ColumnValueFormat(strNameOfILFToRemove.ToString());
+			string strSQLCommandForILFID = "SELECT ILFID from ILF WHERE Name = ?";
 			System.Data.OleDb.OleDbDataAdapter oleDbDataAdapterForILFID = new System.Data.OleDb.OleDbDataAdapter(strSQLCommandForILFID,
 				dbConnectionUtilities_EQ.GetOpenedConnection());
+			oleDbDataAdapterForILFID.SelectCommand.Parameters.AddWithValue("@Name", strNameOfILFToRemove.ToString());
 			System.Data.DataSet dataSetResultsForILFID = new System.Data.DataSet();
 
 			oleDbDataAdapterForILFID.Fill(dataSetResultsForILFID, "ILF");
@@ -1118,12 +1122,13 @@ namespace FPAnalysisTool
 				try
 				{
 					string strEQSQLCommandRemoveILFID = "UPDATE ExternalInquiries SET " + 
-						"ContributingILFs = '" + m_strILFIDs + "'" +
+						"ContributingILFs = ?" +
 						" WHERE (" +
-						"Name = " + SQLUtilities.ColumnValueFormat(textBoxName.Text) + ")";
+						"EQID = " + ((m_bBeingEdited == true) ? m_nEQIDForEdit : m_nEQID) + ")";
 
 					System.Data.OleDb.OleDbCommand oleDbCmdRemoveILFIDConnection =
 						new System.Data.OleDb.OleDbCommand(strEQSQLCommandRemoveILFID);
+					oleDbCmdRemoveILFIDConnection.Parameters.AddWithValue("@ContributingILFs", m_strILFIDs);
 					oleDbCmdRemoveILFIDConnection.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
 
 					oleDbCmdRemoveILFIDConnection.ExecuteNonQuery();
@@ -1164,10 +1169,11 @@ namespace FPAnalysisTool
 
 			// A DET is identified by its Name together with its Owner EQID, so only this EQ's DET
 			// of that name is deleted.
-			string strSQLCommand = "DELETE FROM EQDET WHERE Name = " + SQLUtilities.ColumnValueFormat(oNameOfDETToRemove.ToString()) +
+			string strSQLCommand = "DELETE FROM EQDET WHERE Name = ?" +
 				" AND Owner = " + ((m_bBeingEdited == true) ? m_nEQIDForEdit : m_nEQID);
 			System.Data.OleDb.OleDbCommand oleDbCmdRemoveDET =
 				new System.Data.OleDb.OleDbCommand(strSQLCommand);
+			oleDbCmdRemoveDET.Parameters.AddWithValue("@Name", oNameOfDETToRemove.ToString());
 			oleDbCmdRemoveDET.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
 
 			oleDbCmdRemoveDET.ExecuteNonQuery();

@@ -190,14 +190,16 @@ namespace FPAnalysisTool
 					OleDbDataAdapter sqlAdapter = new OleDbDataAdapter( "SELECT Name, Description, FPCount FROM ExternalInquiries", dcUtil.GetOpenedConnection() );
 					DataSet thisSet = new DataSet();
 					sqlAdapter.Fill( thisSet, "ExternalInquiries" );
+					dcUtil.GetOpenedConnection().Close();
 					DataView thisTable = thisSet.Tables["ExternalInquiries"].DefaultView;
 					// Rebinding to a new DataView replaces the whole grid contents instead of
 					// merging rows into the previous set.
 					dataGridEQs.DataSource = thisTable;
 				}
 			}
-			catch( OleDbException )
+			catch( OleDbException exp )
 			{
+				MessageBox.Show( this, exp.Message, "EQs Not Reloaded" );
 			}
 		}
 
@@ -230,6 +232,7 @@ namespace FPAnalysisTool
 			OleDbDataAdapter sqlAdapter = new OleDbDataAdapter( "SELECT Name, Description, FPCount FROM ExternalInquiries", dcUtil.GetOpenedConnection() );
 			DataSet thisSet = new DataSet();
 			sqlAdapter.Fill( thisSet, "ExternalInquiries" );
+			dcUtil.GetOpenedConnection().Close();
 			DataView thisTable = thisSet.Tables["ExternalInquiries"].DefaultView;
 			dataGridEQs.DataSource = thisTable;
 		}
@@ -274,21 +277,33 @@ namespace FPAnalysisTool
 			// The selected grid row index is used to read the underlying DataSet table directly,
 			// so the name comes from the row at that position in the table loaded into the grid.
 			string sEIName = voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[hti.Row].ItemArray[0].ToString();
+			// Inquiries that share a name are told apart by their place among the rows of that
+			// name, which the grid and the lookup below both list in EQID order.
+			int nSameNameAbove = 0;
+			for( int nRow = 0; nRow < hti.Row; nRow++ )
+				if( voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[nRow].ItemArray[0].ToString() == sEIName )
+					nSameNameAbove++;
 			string sSelect = "SELECT EQID FROM ExternalInquiries WHERE ";
-			sSelect += "Name = ?";
+			sSelect += "Name = ? ORDER BY EQID";
 			
 			OleDbCommand selectCommand = new OleDbCommand( sSelect, dcUtil.GetOpenedConnection() );
 			selectCommand.Parameters.AddWithValue( "Name", sEIName );
 			OleDbDataAdapter dbAdapter = new OleDbDataAdapter( selectCommand );
 			DataSet dbSet = new DataSet();
 			dbAdapter.Fill( dbSet, "ExternalInquiries" );
-			// Names are looked up rather than IDs because the grid query does not select EQID; the
-			// first matching row's EQID is used, so duplicate names resolve to whichever record
-			// the database returns first.
-			int nEIID = System.Convert.ToInt32( dbSet.Tables["ExternalInquiries"].Rows[0]["EQID"] );
+			dcUtil.GetOpenedConnection().Close();
+			// Names are looked up rather than IDs because the grid query does not select EQID; of
+			// the rows of this name, the one at the selected row's place is used.
+			int nEIID = System.Convert.ToInt32( dbSet.Tables["ExternalInquiries"].Rows[nSameNameAbove]["EQID"] );
 			
 			EQForm eiForm = new EQForm( mainFormRef, true, nEIID );
 			eiForm.ShowDialog();
+
+			// Reload the grid, so it shows the new name and count and stays in step with the table;
+			// the edited row stays the current one.
+			int nCurrentRow = dataGridEQs.CurrentRowIndex;
+			buttonRefresh_Click( sender, e );
+			dataGridEQs.CurrentRowIndex = nCurrentRow;
 		}
 
 		/// <summary>
@@ -310,11 +325,13 @@ namespace FPAnalysisTool
 				OleDbDataAdapter sqlAdapter = new OleDbDataAdapter( "SELECT Name, Description, FPCount FROM ExternalInquiries", dcUtil.GetOpenedConnection() );
 				DataSet thisSet = new DataSet();
 				sqlAdapter.Fill( thisSet, "ExternalInquiries" );
+				dcUtil.GetOpenedConnection().Close();
 				DataView thisTable = thisSet.Tables["ExternalInquiries"].DefaultView;
 				dataGridEQs.DataSource = thisTable;
 			}
-			catch( OleDbException )
+			catch( OleDbException exp )
 			{
+				MessageBox.Show( this, exp.Message, "EQs Not Reloaded" );
 			}
 		}
 
@@ -354,17 +371,21 @@ namespace FPAnalysisTool
 			// The name is taken from the grid's source table by row index, as in the edit handler,
 			// and then mapped back to an EQID before deleting.
 			string sEIName = voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[hti.Row].ItemArray[0].ToString();
+			int nSameNameAbove = 0;
+			for( int nRow = 0; nRow < hti.Row; nRow++ )
+				if( voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[nRow].ItemArray[0].ToString() == sEIName )
+					nSameNameAbove++;
 			string sSelect = "SELECT EQID FROM ExternalInquiries WHERE ";
-			sSelect += "Name = ?";
+			sSelect += "Name = ? ORDER BY EQID";
 			
 			OleDbCommand selectCommand = new OleDbCommand( sSelect, dcUtil.GetOpenedConnection() );
 			selectCommand.Parameters.AddWithValue( "Name", sEIName );
 			OleDbDataAdapter dbAdapter = new OleDbDataAdapter( selectCommand );
 			DataSet dbSet = new DataSet();
 			dbAdapter.Fill( dbSet, "ExternalInquiries" );
-			// If several inquiries share this name, only the first returned EQID is deleted, so
-			// the others stay in the table.
-			string sEIID = dbSet.Tables["ExternalInquiries"].Rows[0]["EQID"].ToString();
+			// If several inquiries share this name, the one at the selected row's place among them
+			// is deleted, and the others stay in the table.
+			string sEIID = dbSet.Tables["ExternalInquiries"].Rows[nSameNameAbove]["EQID"].ToString();
 			int nEIID = System.Convert.ToInt32( sEIID );
 			string sDelete = "DELETE FROM ExternalInquiries ";
 			// The ID is an integer from Convert.ToInt32, so concatenating it into the statement
@@ -374,6 +395,10 @@ namespace FPAnalysisTool
 			OleDbCommand command = new OleDbCommand( sDelete );
 			command.Connection = dcUtil.GetOpenedConnection();
 			command.ExecuteNonQuery();
+			dcUtil.GetOpenedConnection().Close();
+
+			// Reload the grid, so the deleted inquiry can't be picked again.
+			buttonRefresh_Click( sender, e );
 		}
 
 		#endregion

@@ -42,4 +42,44 @@ public class EQTests
             Assert.Equal(new[] { "Balance" }, Gui.Column(list, "dataGridEQs", "Name"));
         });
     }
+
+    [Fact]
+    public void EQsAndDETsSharingANameAreKeptApart()
+    {
+        Fresh.Database();
+        Db.Execute("INSERT INTO ILF (Name, Description, FPCount) VALUES ('Customer', '', 7), ('Order', '', 7)");
+        Gui.Run(() =>
+        {
+            var main = new Form1();
+            main.Show();
+            Gui.Click(main, "buttonEQs");
+            var list = main.MdiChildren.OfType<EQList>().Single();
+
+            // 2 DETs and 1 reference give 3; 6 DETs and 2 references give 4. Both have a DET "Balance DET 0".
+            AddEQ(list, "Balance", new[] { "Customer" }, new string[0], 2);
+            AddEQ(list, "Balance", new[] { "Customer", "Order" }, new string[0], 6);
+            Assert.Equal(new[] { "3", "4" }, Gui.Column(list, "dataGridEQs", "FPCount"));
+
+            string[] detsAfterRename = null;
+            Gui.Select(list, "dataGridEQs", 1);
+            Gui.When<EQForm>(form =>
+            {
+                Gui.Select(form, "dataGridDETs", 0);
+                Gui.When<EQDETForm>(d => { Gui.Type(d, "textBoxName", "Amount"); Gui.Click(d, "buttonSave"); });
+                Gui.Click(form, "buttonEditDET");
+                Gui.Click(form, "buttonRefresh");
+                detsAfterRename = Gui.Column(form, "dataGridDETs", "Name");
+                Gui.Click(form, "buttonOK");
+            });
+            Gui.Click(list, "buttonEditEQ");
+            Assert.Equal("Amount", detsAfterRename[0]);
+            Assert.Equal(new object[] { "Balance DET 0", "Balance DET 1" }, Db.Query("SELECT Name FROM EQDET WHERE Owner = 1").Rows.Cast<System.Data.DataRow>().Select(r => r[0]).ToArray());
+
+            // Delete takes the selected one of the two, and the grid drops it at once.
+            Gui.Select(list, "dataGridEQs", 1);
+            Gui.Click(list, "buttonDeleteEQ");
+            Assert.Equal(new[] { "3" }, Gui.Column(list, "dataGridEQs", "FPCount"));
+            Assert.Equal(1L, Db.Value("SELECT EQID FROM ExternalInquiries"));
+        });
+    }
 }
