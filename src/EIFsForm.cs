@@ -257,30 +257,28 @@ namespace FPAnalysisTool
         /// </summary>
 		private void buttonApply_Click(object sender, System.EventArgs e)
 		{
-            // Any OleDbException from the insert is swallowed. The finally block still disables
-            // the name and description boxes and unlocks the DET and RET buttons, so the form acts
-            // as if the EIF exists even when no row was written.
+            // Only once the insert has worked are the name and description boxes locked and the
+            // DET and RET buttons unlocked. An OleDbException is shown, and the form stays as it
+            // was, so the EIF can be saved again.
             try
             {
                 createEIF();
-            }
-            catch (OleDbException)
-            {
-            }
-            finally
-            {
+
                 buttonApply.Enabled = false;
                 statusBar1.Text = "Click 'Save' to save and close.";
                 buttonSave.Enabled = true;
                 buttonAddDET.Enabled = true;
                 buttonAddRET.Enabled = true;
 
-                // IsEIFAdded reports this flag to the caller. It is set here whether or not the
-                // insert succeeded.
+                // IsEIFAdded reports this flag to the caller, once the insert has succeeded.
                 bEifAdded = true;
                 // Once saved, the name is locked because later lookups find the EIF by name.
                 textBoxName.Enabled = false;
                 textBoxDescription.Enabled = false;
+            }
+            catch (OleDbException exp)
+            {
+                MessageBox.Show(this, exp.Message, "EIF Not Saved");
             }
         }
 		
@@ -312,7 +310,7 @@ namespace FPAnalysisTool
 			{
 				try
 				{
-					string strQuery = "SELECT * FROM EIF" + " WHERE (" + "Name = ?" + ")";
+					string strQuery = "SELECT * FROM EIF" + " WHERE (" + "Name = ?" + ")" + " ORDER BY EIFID DESC";
 					OleDbCommand selectCommand = new OleDbCommand(strQuery, dbCU.GetOpenedConnection());
 					// OLE DB binds "?" placeholders by position, so the "@Name" label is ignored.
 					// Parameters must be added in the order their placeholders appear.
@@ -321,8 +319,8 @@ namespace FPAnalysisTool
 					DataSet dsEIF = new DataSet();
 					dadapter.Fill(dsEIF, "EIF");
 					// Rows[0] throws IndexOutOfRangeException when no EIF has this name, and that
-					// exception is not caught here. If several rows share the name, the first one
-					// returned is used.
+					// exception is not caught here. If several rows share the name, the newest,
+					// which this form inserted, is used.
 					int EIFID = Convert.ToInt32(dsEIF.Tables["EIF"].Rows[0]["EIFID"].ToString());
 
 					strQuery = "SELECT * FROM EIFDET" + " WHERE (" + "Owner = ?" + ")";
@@ -412,7 +410,7 @@ namespace FPAnalysisTool
             {
                 OleDbDataAdapter oleDbDataAdapter;
 
-                string strQuery = "SELECT * FROM EIF" + " WHERE (" + "Name = ?" + ")";
+                string strQuery = "SELECT * FROM EIF" + " WHERE (" + "Name = ?" + ")" + " ORDER BY EIFID DESC";
                 OleDbCommand selectCommand = new OleDbCommand(strQuery, dBConnectionUtilities.GetOpenedConnection());
                 selectCommand.Parameters.AddWithValue("@Name", textBoxName.Text);
                 oleDbDataAdapter = new OleDbDataAdapter(selectCommand);
@@ -522,15 +520,15 @@ namespace FPAnalysisTool
             
             string strQuery =
                         "SELECT EIFID FROM EIF" +
-                        " WHERE (" + "Name = ?" + ")";
+                        " WHERE (" + "Name = ?" + ")" + " ORDER BY EIFID DESC";
 
             OleDbCommand selectCommand = new OleDbCommand(strQuery, dBConnectionUtilities.GetOpenedConnection());
             selectCommand.Parameters.AddWithValue("@Name", textBoxName.Text);
             OleDbDataAdapter oleDbDataAdapter = new OleDbDataAdapter(selectCommand);
             DataSet dataSet = new DataSet();
             oleDbDataAdapter.Fill(dataSet, "EIF");
-            // Throws when no row has this name, which happens if the insert in buttonApply_Click
-            // failed silently. Add DET and Add RET are only enabled after that click.
+            // Add DET and Add RET are only enabled once the insert in buttonApply_Click has worked,
+            // so a row of this name exists; of several, the newest is the one this form inserted.
             return Convert.ToInt32(dataSet.Tables["EIF"].Rows[0]["EIFID"].ToString());
         }
 	}

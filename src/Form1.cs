@@ -235,6 +235,7 @@ namespace FPAnalysisTool
 				OleDbDataAdapter sqlAdapter = new OleDbDataAdapter( sSelect, dcUtil.GetOpenedConnection() );
 				DataSet thisSet = new DataSet();
 				sqlAdapter.Fill( thisSet, "ILF" );
+				dcUtil.GetOpenedConnection().Close();
 
 				// Buttons change state only when the ILF table was actually read; if the query
 				// fails, the OleDbException is swallowed and the buttons keep their previous

@@ -339,14 +339,14 @@ namespace FPAnalysisTool {
 
         /// <summary>
         /// Inserts a new GSC row, or in edit mode updates the influence of the row with this Name.
-        /// The form closes in both cases, even if the statement fails.
+        /// The form closes in both cases, even if the statement fails; the failure is shown first.
         /// </summary>
         private void buttonOK_Click(object sender, System.EventArgs e) {
             string strSQLStmt = "";
 
             try {
                 // The constructor opens the connection. If the open fails, its OleDbException is
-                // caught below like a failed statement.
+                // caught and shown below like a failed statement.
                 Utilities.DBConnectionUtilities dbConnUtilities = new Utilities.DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
                 if (!m_bBeingEdited) {
                     // OLE DB binds ? placeholders by position, not by name. The parameters must be
@@ -376,8 +376,10 @@ namespace FPAnalysisTool {
                     myCommand.Connection = dbConnUtilities.GetOpenedConnection();
                     myCommand.ExecuteNonQuery();
                 }
+                dbConnUtilities.GetOpenedConnection().Close();
 
-            } catch (OleDbException) {
+            } catch (OleDbException exp) {
+                MessageBox.Show(this, exp.Message, "GSC Not Saved");
             } finally {
                 // This runs after the OleDbException catch as well. Any other exception type still
                 // closes the form before it propagates.

@@ -37,12 +37,14 @@ namespace FPAnalysisTool {
         private System.Windows.Forms.Button buttonCancel;
       
         /// <summary>
-        /// The chosen EIFID as a string. It is empty when the user cancelled or when no int value
-        /// was ever selected.
+        /// The chosen EIFID as a string. It is empty unless the dialog ended with Add after an int
+        /// value was selected.
         /// </summary>
         public string IndexOfEIFToAdd {
             get {
-                return m_strIndexOfEIFToAdd;
+                // Only Add ends the dialog with OK; Cancel and the window's close box leave
+                // nothing chosen.
+                return DialogResult == DialogResult.OK ? m_strIndexOfEIFToAdd : "";
             }
         }
 
@@ -64,6 +66,7 @@ namespace FPAnalysisTool {
             OleDbDataAdapter dbAdapter = new OleDbDataAdapter(strSQLStmt, dbConnUtilities.GetOpenedConnection());
             DataSet dbDataSet = new DataSet();
             dbAdapter.Fill(dbDataSet, "EIF");
+            dbConnUtilities.GetOpenedConnection().Close();
             
             for(int i=0;i<dbDataSet.Tables["EIF"].Rows.Count;i++){
                 tmpData = new EIFData();
@@ -166,6 +169,7 @@ namespace FPAnalysisTool {
         }
 
         private void buttonAdd_Click(object sender, System.EventArgs e) {
+            this.DialogResult = DialogResult.OK;
             // This keeps whatever ID the last int selection stored.
             this.Close();
         }

@@ -35,12 +35,14 @@ namespace FPAnalysisTool {
         private System.Windows.Forms.Button buttonAdd;
         private System.Windows.Forms.Button buttonCancel;
         /// <summary>
-        /// The chosen ILFID as a string. It is empty after Cancel or when no int value was ever
-        /// selected.
+        /// The chosen ILFID as a string. It is empty unless the dialog ended with Add after an int
+        /// value was selected.
         /// </summary>
         public string IndexOfILFToAdd {
             get {
-                return m_strIndexOfILFToAdd;
+                // Only Add ends the dialog with OK; Cancel and the window's close box leave
+                // nothing chosen.
+                return DialogResult == DialogResult.OK ? m_strIndexOfILFToAdd : "";
             }
         }
 
@@ -62,6 +64,7 @@ namespace FPAnalysisTool {
             OleDbDataAdapter dbAdapter = new OleDbDataAdapter(strSQLStmt, dbConnUtilities.GetOpenedConnection());
             DataSet dbDataSet = new DataSet();
             dbAdapter.Fill(dbDataSet, "ILF");
+            dbConnUtilities.GetOpenedConnection().Close();
 
             for (int i = 0; i < dbDataSet.Tables["ILF"].Rows.Count; i++) {
                 tmpData = new ILFData();
@@ -158,14 +161,15 @@ namespace FPAnalysisTool {
         }
 
         private void buttonAdd_Click(object sender, System.EventArgs e) {
+            this.DialogResult = DialogResult.OK;
             this.Close();
         }
         #endregion
 
         private void listBox1_SelectedValueChanged(object sender, System.EventArgs e) {
-            // Before ValueMember is set, SelectedValue is the ILFData item. Only int IDs are
-            // stored.
-            if (listBox1.SelectedValue.GetType() == typeof(int)) {
+            // Before ValueMember is set, SelectedValue is the ILFData item, and with no ILFs it is
+            // null. Only int IDs are stored.
+            if (listBox1.SelectedValue is int) {
                 m_strIndexOfILFToAdd = listBox1.SelectedValue.ToString();
             }
         }

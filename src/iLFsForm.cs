@@ -237,6 +237,7 @@ namespace FPAnalysisTool
 			ILFDETForm theDETForm = new ILFDETForm(_ILFId);
 			// The dialog is modal, so the grid is refilled only after the DET form closes.
 			theDETForm.ShowDialog();
+			theDETForm.Dispose();
 
             // A new DataSet is built on each call, and the grid shows only what is stored for this
             // owner.
@@ -257,30 +258,28 @@ namespace FPAnalysisTool
         /// </summary>
 		private void buttonApply_Click(object sender, System.EventArgs e)
 		{
-            // Any OleDbException from the insert is swallowed. The finally block still disables
-            // the name and description boxes and unlocks the DET and RET buttons, so the form acts
-            // as if the ILF exists even when no row was written.
+            // Only once the insert has worked are the name and description boxes locked and the
+            // DET and RET buttons unlocked. An OleDbException is shown, and the form stays as it
+            // was, so the ILF can be saved again.
             try
             {
                 createILF();
-            }
-            catch (OleDbException)
-            {
-            }
-            finally
-            {
+
                 buttonApply.Enabled = false;
                 statusBar1.Text = "Click 'Save' to save and close.";
                 buttonSave.Enabled = true;
                 buttonAddDET.Enabled = true;
                 buttonAddRET.Enabled = true;
 
-                // IsILFAdded reports this flag to the caller. It is set here whether or not the
-                // insert succeeded.
+                // IsILFAdded reports this flag to the caller, once the insert has succeeded.
                 bIlfAdded = true;
                 // Once saved, the name is locked because later lookups find the ILF by name.
                 textBoxName.Enabled = false;
                 textBoxDescription.Enabled = false;
+            }
+            catch (OleDbException exp)
+            {
+                MessageBox.Show(this, exp.Message, "ILF Not Saved");
             }
         }
 		
@@ -294,6 +293,7 @@ namespace FPAnalysisTool
             ILFRETForm theRETForm = new ILFRETForm(ILFID);
 			// As with DETs, the grid is refreshed only after the modal dialog returns.
 			theRETForm.ShowDialog();
+			theRETForm.Dispose();
 
             fillGridRETs(ILFID);
 		}
@@ -312,7 +312,7 @@ namespace FPAnalysisTool
 			{
 				try
 				{
-					string strQuery = "SELECT * FROM ILF" + " WHERE (" + "Name = ?" + ")";
+					string strQuery = "SELECT * FROM ILF" + " WHERE (" + "Name = ?" + ")" + " ORDER BY ILFID DESC";
 					OleDbCommand selectCommand = new OleDbCommand(strQuery, dbCU.GetOpenedConnection());
 					// OLE DB binds "?" placeholders by position, so the "@Name" label is ignored.
 					// Parameters must be added in the order their placeholders appear.
@@ -321,8 +321,8 @@ namespace FPAnalysisTool
 					DataSet dsILF = new DataSet();
 					dadapter.Fill(dsILF, "ILF");
 					// Rows[0] throws IndexOutOfRangeException when no ILF has this name, and that
-					// exception is not caught here. If several rows share the name, the first one
-					// returned is used.
+					// exception is not caught here. If several rows share the name, the newest,
+					// which this form inserted, is used.
 					int ILFID = Convert.ToInt32(dsILF.Tables["ILF"].Rows[0]["ILFID"].ToString());
 
 					// ILFID is an int taken from the database, so concatenating it into the SQL is
@@ -408,7 +408,7 @@ namespace FPAnalysisTool
             {
                 OleDbDataAdapter oleDbDataAdapter;
 
-                string strQuery = "SELECT * FROM ILF" + " WHERE (" + "Name = ?" + ")";
+                string strQuery = "SELECT * FROM ILF" + " WHERE (" + "Name = ?" + ")" + " ORDER BY ILFID DESC";
                 OleDbCommand selectCommand = new OleDbCommand(strQuery, dBConnectionUtilities.GetOpenedConnection());
                 selectCommand.Parameters.AddWithValue("@Name", textBoxName.Text);
                 oleDbDataAdapter = new OleDbDataAdapter(selectCommand);
@@ -508,15 +508,15 @@ namespace FPAnalysisTool
             
             string strQuery =
                         "SELECT ILFID FROM ILF" +
-                        " WHERE (" + "Name = ?" + ")";
+                        " WHERE (" + "Name = ?" + ")" + " ORDER BY ILFID DESC";
 
             OleDbCommand selectCommand = new OleDbCommand(strQuery, dBConnectionUtilities.GetOpenedConnection());
             selectCommand.Parameters.AddWithValue("@Name", textBoxName.Text);
             OleDbDataAdapter oleDbDataAdapter = new OleDbDataAdapter(selectCommand);
             DataSet dataSet = new DataSet();
             oleDbDataAdapter.Fill(dataSet, "ILF");
-            // Throws when no row has this name, which happens if the insert in buttonApply_Click
-            // failed silently. Add DET and Add RET are only enabled after that click.
+            // Add DET and Add RET are only enabled once the insert in buttonApply_Click has worked,
+            // so a row of this name exists; of several, the newest is the one this form inserted.
             return Convert.ToInt32(dataSet.Tables["ILF"].Rows[0]["ILFID"].ToString());
         }
 	}

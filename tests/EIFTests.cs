@@ -52,6 +52,12 @@ public class EIFTests
             eqForm.Show();
             Gui.Type(eqForm, "textBoxName", "Balance");
             Gui.Click(eqForm, "buttonApply");
+            // A pick list closed with its close box, not Add, adds nothing.
+            Gui.When<SelectEIFScreen>(s => s.Close());
+            Gui.Click(eqForm, "buttonAddEIFs");
+            Gui.When<SelectILFScreen>(s => s.Close());
+            Gui.Click(eqForm, "buttonAddILFs");
+            Assert.Equal(new object[] { "", "" }, Db.Query("SELECT ContributingILFs, ContributingEIFs FROM ExternalInquiries").Rows[0].ItemArray);
             Gui.When<SelectEIFScreen>(s =>
             {
                 var box = Gui.Find<ListBox>(s, "listBox1");

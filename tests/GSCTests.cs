@@ -49,6 +49,20 @@ public class GSCTests
             Gui.Click(list, "buttonDeleteGSC");
             Gui.Click(list, "buttonRefresh");
             Assert.Equal(new[] { "Data communications", "Distributed processing" }, Gui.Column(list, "dataGridGSCs", "Name"));
+
+            // A GSC the database refuses is reported, not dropped in silence.
+            int shown = Gui.MessageBoxesAnswered;
+            Gui.When<NewGSCForm>(form =>
+            {
+                Gui.Type(form, "textBoxName", "Performance");
+                Db.Execute("ALTER TABLE GSC RENAME TO GSCAside");
+                Gui.WhenMessageBox("OK");
+                Gui.Click(form, "buttonOK");
+                Db.Execute("ALTER TABLE GSCAside RENAME TO GSC");
+            });
+            Gui.Click(list, "buttonAddGSC");
+            Assert.Equal(shown + 1, Gui.MessageBoxesAnswered);
+            Assert.Equal(2L, Db.Value("SELECT COUNT(*) FROM GSC"));
         });
     }
 }

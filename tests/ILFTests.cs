@@ -95,4 +95,40 @@ public class ILFTests
             Assert.Equal(System.DBNull.Value, countAfterNo);
         });
     }
+
+    [Fact]
+    public void ILFsSharingANameKeepTheirOwnDETsAndAFailedSaveUnlocksNothing()
+    {
+        Fresh.Database();
+        Gui.Run(() =>
+        {
+            var main = new Form1();
+            main.Show();
+            var list = main.MdiChildren.OfType<ILFList>().Single();
+
+            // 2 DETs and 6 RETs give 10; 1 DET and no RET give 7.
+            AddILF(list, "Customer", 2, 6);
+            AddILF(list, "Customer", 1, 0);
+            Assert.Equal(new[] { "10", "7" }, Gui.Column(list, "dataGridILFs", "FPCount"));
+            Assert.Equal(1L, Db.Value("SELECT COUNT(*) FROM ILFDET WHERE Owner = 2"));
+
+            // An insert the database refuses is reported, and DETs and RETs stay locked.
+            int shown = Gui.MessageBoxesAnswered;
+            bool detsOffered = true;
+            Gui.When<ILFsForm>(form =>
+            {
+                Gui.Type(form, "textBoxName", "Order");
+                Db.Execute("ALTER TABLE ILF RENAME TO ILFAside");
+                Gui.WhenMessageBox("OK");
+                Gui.Click(form, "buttonApply");
+                detsOffered = Gui.Enabled(form, "buttonAddDET");
+                Db.Execute("ALTER TABLE ILFAside RENAME TO ILF");
+                form.Close();
+            });
+            Gui.Click(list, "buttonAddILF");
+            Assert.Equal(shown + 1, Gui.MessageBoxesAnswered);
+            Assert.False(detsOffered);
+            Assert.Equal(2L, Db.Value("SELECT COUNT(*) FROM ILF"));
+        });
+    }
 }

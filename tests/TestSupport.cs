@@ -162,12 +162,18 @@ public static class Gui
     }
 
     /// <summary>
+    /// How many message boxes WhenMessageBox has answered.
+    /// </summary>
+    public static int MessageBoxesAnswered;
+
+    /// <summary>
     /// Answers the next message box by clicking the button with the given text.
     /// </summary>
     public static void WhenMessageBox(string answer)
     {
         When(f => f.GetType().Name == "MessageBoxForm", f =>
         {
+            MessageBoxesAnswered++;
             var button = Descendants(f).OfType<Button>().First(b => b.Text.Replace("&", "") == answer);
             button.PerformClick();
         });
