@@ -278,17 +278,23 @@ namespace FPAnalysisTool
 			// The name is taken from the grid's source table by row index, and then mapped back to
 			// an EIFID before deleting.
 			string sEIFName = voview.DataViewManager.DataSet.Tables["EIF"].Rows[hti.Row].ItemArray[0].ToString();
+			// Rows that share a name are told apart by their place among the rows of that name,
+			// which the grid and the lookup below both list in EIFID order.
+			int nSameNameAbove = 0;
+			for( int nRow = 0; nRow < hti.Row; nRow++ )
+				if( voview.DataViewManager.DataSet.Tables["EIF"].Rows[nRow].ItemArray[0].ToString() == sEIFName )
+					nSameNameAbove++;
 			string sSelect = "SELECT EIFID FROM EIF WHERE ";
-			sSelect += "Name = ?";
+			sSelect += "Name = ? ORDER BY EIFID";
 			
 			OleDbCommand selectCommand = new OleDbCommand( sSelect, dcUtil.GetOpenedConnection() );
 			selectCommand.Parameters.AddWithValue( "Name", sEIFName );
 			OleDbDataAdapter dbAdapter = new OleDbDataAdapter( selectCommand );
 			DataSet dbSet = new DataSet();
 			dbAdapter.Fill( dbSet, "EIF" );
-			// If several EIFs share this name, only the first returned EIFID is deleted, so
-			// the others stay in the table.
-			string sEIFID = dbSet.Tables["EIF"].Rows[0]["EIFID"].ToString();
+			// If several EIFs share this name, the one at the selected row's place among them is
+			// deleted, and the others stay in the table.
+			string sEIFID = dbSet.Tables["EIF"].Rows[nSameNameAbove]["EIFID"].ToString();
 			int nEIFID = System.Convert.ToInt32( sEIFID );
 			string sDelete = "DELETE FROM EIF ";
 			sDelete += "WHERE EIFID = ?";
@@ -297,6 +303,9 @@ namespace FPAnalysisTool
 			command.Parameters.AddWithValue( "EIFID", nEIFID );
 			command.Connection = dcUtil.GetOpenedConnection();
 			command.ExecuteNonQuery();
+
+			// Reload the grid, so the deleted row can't be picked again.
+			buttonRefresh_Click( sender, e );
 		}
 
 		#endregion

@@ -337,17 +337,23 @@ namespace FPAnalysisTool
 			// The name is taken from the grid's source table by row index, as in the edit handler,
 			// and then mapped back to a GSCID before deleting.
 			string sGSCName = voview.DataViewManager.DataSet.Tables["GSC"].Rows[hti.Row].ItemArray[0].ToString();
+			// Rows that share a name are told apart by their place among the rows of that name,
+			// which the grid and the lookup below both list in GSCID order.
+			int nSameNameAbove = 0;
+			for( int nRow = 0; nRow < hti.Row; nRow++ )
+				if( voview.DataViewManager.DataSet.Tables["GSC"].Rows[nRow].ItemArray[0].ToString() == sGSCName )
+					nSameNameAbove++;
 			string sSelect = "SELECT GSCID FROM GSC WHERE ";
-			sSelect += "Name = ?";
+			sSelect += "Name = ? ORDER BY GSCID";
 			
 			OleDbCommand selectCommand = new OleDbCommand( sSelect, dcUtil.GetOpenedConnection() );
 			selectCommand.Parameters.AddWithValue( "Name", sGSCName );
 			OleDbDataAdapter dbAdapter = new OleDbDataAdapter( selectCommand );
 			DataSet dbSet = new DataSet();
 			dbAdapter.Fill( dbSet, "GSC" );
-			// If several GSCs share this name, only the first returned GSCID is deleted, so
-			// the others stay in the table.
-			string sGSCID = dbSet.Tables["GSC"].Rows[0]["GSCID"].ToString();
+			// If several GSCs share this name, the one at the selected row's place among them is
+			// deleted, and the others stay in the table.
+			string sGSCID = dbSet.Tables["GSC"].Rows[nSameNameAbove]["GSCID"].ToString();
 			int nGSCID = System.Convert.ToInt32( sGSCID );
 			string sDelete = "DELETE FROM GSC ";
 			sDelete += "WHERE GSCID = ?";
@@ -356,6 +362,9 @@ namespace FPAnalysisTool
 			command.Parameters.AddWithValue( "GSCID", nGSCID );
 			command.Connection = dcUtil.GetOpenedConnection();
 			command.ExecuteNonQuery();
+
+			// Reload the grid, so the deleted row can't be picked again.
+			buttonRefresh_Click( sender, e );
 		}
 
 		#endregion

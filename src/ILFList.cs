@@ -281,17 +281,23 @@ namespace FPAnalysisTool
 			// The name is taken from the grid's source table by row index, and then mapped back to
 			// an ILFID before deleting.
 			string sILFName = voview.DataViewManager.DataSet.Tables["ILF"].Rows[hti.Row].ItemArray[0].ToString();
+			// Rows that share a name are told apart by their place among the rows of that name,
+			// which the grid and the lookup below both list in ILFID order.
+			int nSameNameAbove = 0;
+			for( int nRow = 0; nRow < hti.Row; nRow++ )
+				if( voview.DataViewManager.DataSet.Tables["ILF"].Rows[nRow].ItemArray[0].ToString() == sILFName )
+					nSameNameAbove++;
 			string sSelect = "SELECT ILFID FROM ILF WHERE ";
-			sSelect += "Name = ?";
+			sSelect += "Name = ? ORDER BY ILFID";
 			
 			OleDbCommand selectCommand = new OleDbCommand( sSelect, dcUtil.GetOpenedConnection() );
 			selectCommand.Parameters.AddWithValue( "Name", sILFName );
 			OleDbDataAdapter dbAdapter = new OleDbDataAdapter( selectCommand );
 			DataSet dbSet = new DataSet();
 			dbAdapter.Fill( dbSet, "ILF" );
-			// If several ILFs share this name, only the first returned ILFID is deleted, so
-			// the others stay in the table.
-			string sILFID = dbSet.Tables["ILF"].Rows[0]["ILFID"].ToString();
+			// If several ILFs share this name, the one at the selected row's place among them is
+			// deleted, and the others stay in the table.
+			string sILFID = dbSet.Tables["ILF"].Rows[nSameNameAbove]["ILFID"].ToString();
 			int nILFID = System.Convert.ToInt32( sILFID );
 			string sDelete = "DELETE FROM ILF ";
 			sDelete += "WHERE ILFID = ?";
@@ -300,6 +306,9 @@ namespace FPAnalysisTool
 			command.Parameters.AddWithValue( "ILFID", nILFID );
 			command.Connection = dcUtil.GetOpenedConnection();
 			command.ExecuteNonQuery();
+
+			// Reload the grid, so the deleted row can't be picked again.
+			buttonRefresh_Click( sender, e );
 
 			// Deleting the last ILF turns off the buttons that need one.
 			mainFormRef.CheckILFCount();

@@ -71,6 +71,7 @@ public class EIFTests
 
             Gui.Select(list, "dataGridEIFs", 0);
             Gui.Click(list, "buttonDeleteEIF");
+            Assert.Equal(new[] { "Holidays" }, Gui.Column(list, "dataGridEIFs", "Name"));
             Gui.Click(list, "buttonRefresh");
             Assert.Equal(new[] { "Holidays" }, Gui.Column(list, "dataGridEIFs", "Name"));
         });

@@ -47,6 +47,7 @@ public class GSCTests
 
             Gui.Select(list, "dataGridGSCs", 2);
             Gui.Click(list, "buttonDeleteGSC");
+            Assert.Equal(new[] { "Data communications", "Distributed processing" }, Gui.Column(list, "dataGridGSCs", "Name"));
             Gui.Click(list, "buttonRefresh");
             Assert.Equal(new[] { "Data communications", "Distributed processing" }, Gui.Column(list, "dataGridGSCs", "Name"));
 

@@ -112,6 +112,12 @@ public class ILFTests
             Assert.Equal(new[] { "10", "7" }, Gui.Column(list, "dataGridILFs", "FPCount"));
             Assert.Equal(1L, Db.Value("SELECT COUNT(*) FROM ILFDET WHERE Owner = 2"));
 
+            // Delete takes the selected one of the two, and the grid drops it at once.
+            Gui.Select(list, "dataGridILFs", 1);
+            Gui.Click(list, "buttonDeleteILF");
+            Assert.Equal(new[] { "10" }, Gui.Column(list, "dataGridILFs", "FPCount"));
+            Assert.Equal(1L, Db.Value("SELECT ILFID FROM ILF"));
+
             // An insert the database refuses is reported, and DETs and RETs stay locked.
             int shown = Gui.MessageBoxesAnswered;
             bool detsOffered = true;
@@ -128,7 +134,7 @@ public class ILFTests
             Gui.Click(list, "buttonAddILF");
             Assert.Equal(shown + 1, Gui.MessageBoxesAnswered);
             Assert.False(detsOffered);
-            Assert.Equal(2L, Db.Value("SELECT COUNT(*) FROM ILF"));
+            Assert.Equal(1L, Db.Value("SELECT COUNT(*) FROM ILF"));
         });
     }
 }
