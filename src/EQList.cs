@@ -25,9 +25,9 @@ namespace FPAnalysisTool
 		private System.Windows.Forms.Button buttonRefresh;
 
 		/// <summary>
-		/// True if an EI has been added to the database since this class was created.
+		/// True if an EQ has been added to the database since this class was created.
 		/// </summary>
-		private bool m_bEIAdded = false;
+		private bool m_bEQAdded = false;
 
 		/// <summary>
 		/// An external reference to the main form, to check if the FPCalc form is open in case changes occur.
@@ -186,7 +186,7 @@ namespace FPAnalysisTool
 				{
 					// This flag stays true for the life of this window once any inquiry is added;
 					// it is never reset.
-					m_bEIAdded = true;
+					m_bEQAdded = true;
 					OleDbDataAdapter sqlAdapter = new OleDbDataAdapter( "SELECT Name, Description, FPCount FROM ExternalInquiries", dcUtil.GetOpenedConnection() );
 					DataSet thisSet = new DataSet();
 					sqlAdapter.Fill( thisSet, "ExternalInquiries" );
@@ -276,28 +276,28 @@ namespace FPAnalysisTool
 			DBConnectionUtilities dcUtil = new DBConnectionUtilities( "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb" );
 			// The selected grid row index is used to read the underlying DataSet table directly,
 			// so the name comes from the row at that position in the table loaded into the grid.
-			string sEIName = voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[hti.Row].ItemArray[0].ToString();
+			string sEQName = voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[hti.Row].ItemArray[0].ToString();
 			// Inquiries that share a name are told apart by their place among the rows of that
 			// name, which the grid and the lookup below both list in EQID order.
 			int nSameNameAbove = 0;
 			for( int nRow = 0; nRow < hti.Row; nRow++ )
-				if( voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[nRow].ItemArray[0].ToString() == sEIName )
+				if( voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[nRow].ItemArray[0].ToString() == sEQName )
 					nSameNameAbove++;
 			string sSelect = "SELECT EQID FROM ExternalInquiries WHERE ";
 			sSelect += "Name = ? ORDER BY EQID";
 			
 			OleDbCommand selectCommand = new OleDbCommand( sSelect, dcUtil.GetOpenedConnection() );
-			selectCommand.Parameters.AddWithValue( "Name", sEIName );
+			selectCommand.Parameters.AddWithValue( "Name", sEQName );
 			OleDbDataAdapter dbAdapter = new OleDbDataAdapter( selectCommand );
 			DataSet dbSet = new DataSet();
 			dbAdapter.Fill( dbSet, "ExternalInquiries" );
 			dcUtil.GetOpenedConnection().Close();
 			// Names are looked up rather than IDs because the grid query does not select EQID; of
 			// the rows of this name, the one at the selected row's place is used.
-			int nEIID = System.Convert.ToInt32( dbSet.Tables["ExternalInquiries"].Rows[nSameNameAbove]["EQID"] );
+			int nEQID = System.Convert.ToInt32( dbSet.Tables["ExternalInquiries"].Rows[nSameNameAbove]["EQID"] );
 			
-			EQForm eiForm = new EQForm( mainFormRef, true, nEIID );
-			eiForm.ShowDialog();
+			EQForm eqForm = new EQForm( mainFormRef, true, nEQID );
+			eqForm.ShowDialog();
 
 			// Reload the grid, so it shows the new name and count and stays in step with the table;
 			// the edited row stays the current one.
@@ -370,27 +370,26 @@ namespace FPAnalysisTool
 			DBConnectionUtilities dcUtil = new DBConnectionUtilities( "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb" );	
 			// The name is taken from the grid's source table by row index, as in the edit handler,
 			// and then mapped back to an EQID before deleting.
-			string sEIName = voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[hti.Row].ItemArray[0].ToString();
+			string sEQName = voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[hti.Row].ItemArray[0].ToString();
 			int nSameNameAbove = 0;
 			for( int nRow = 0; nRow < hti.Row; nRow++ )
-				if( voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[nRow].ItemArray[0].ToString() == sEIName )
+				if( voview.DataViewManager.DataSet.Tables["ExternalInquiries"].Rows[nRow].ItemArray[0].ToString() == sEQName )
 					nSameNameAbove++;
 			string sSelect = "SELECT EQID FROM ExternalInquiries WHERE ";
 			sSelect += "Name = ? ORDER BY EQID";
 			
 			OleDbCommand selectCommand = new OleDbCommand( sSelect, dcUtil.GetOpenedConnection() );
-			selectCommand.Parameters.AddWithValue( "Name", sEIName );
+			selectCommand.Parameters.AddWithValue( "Name", sEQName );
 			OleDbDataAdapter dbAdapter = new OleDbDataAdapter( selectCommand );
 			DataSet dbSet = new DataSet();
 			dbAdapter.Fill( dbSet, "ExternalInquiries" );
 			// If several inquiries share this name, the one at the selected row's place among them
 			// is deleted, and the others stay in the table.
-			string sEIID = dbSet.Tables["ExternalInquiries"].Rows[nSameNameAbove]["EQID"].ToString();
-			int nEIID = System.Convert.ToInt32( sEIID );
+			int nEQID = System.Convert.ToInt32( dbSet.Tables["ExternalInquiries"].Rows[nSameNameAbove]["EQID"] );
 			string sDelete = "DELETE FROM ExternalInquiries ";
 			// The ID is an integer from Convert.ToInt32, so concatenating it into the statement
 			// yields only digits, for example "WHERE EQID = 17".
-			sDelete = sDelete + "WHERE EQID = " + nEIID;
+			sDelete = sDelete + "WHERE EQID = " + nEQID;
 
 			OleDbCommand command = new OleDbCommand( sDelete );
 			command.Connection = dcUtil.GetOpenedConnection();
@@ -408,11 +407,11 @@ namespace FPAnalysisTool
 		/// <summary>
 		/// True if an External Inquiry has been added since this window was opened.
 		/// </summary>
-		public bool EIAdded
+		public bool EQAdded
 		{
 			get
 			{
-				return m_bEIAdded;
+				return m_bEQAdded;
 			}
 		}
 	
