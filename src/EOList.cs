@@ -15,7 +15,7 @@ namespace FPAnalysisTool
 	/// </summary>
 	public class EOList : System.Windows.Forms.Form
 	{
-		private System.Windows.Forms.Button buttonAddEQ;
+		private System.Windows.Forms.Button buttonAddEO;
 		private System.Windows.Forms.DataGrid dataGridEOs;
 		private System.Windows.Forms.Button buttonRefresh;
 		private System.Windows.Forms.Button buttonEditEO;
@@ -73,7 +73,7 @@ namespace FPAnalysisTool
 		/// </summary>
 		private void InitializeComponent()
 		{
-            this.buttonAddEQ = new System.Windows.Forms.Button();
+            this.buttonAddEO = new System.Windows.Forms.Button();
             this.dataGridEOs = new System.Windows.Forms.DataGrid();
             this.buttonRefresh = new System.Windows.Forms.Button();
             this.buttonEditEO = new System.Windows.Forms.Button();
@@ -81,14 +81,14 @@ namespace FPAnalysisTool
             ((System.ComponentModel.ISupportInitialize)(this.dataGridEOs)).BeginInit();
             this.SuspendLayout();
             // 
-            // buttonAddEQ
+            // buttonAddEO
             // 
-            this.buttonAddEQ.Location = new System.Drawing.Point(8, 176);
-            this.buttonAddEQ.Name = "buttonAddEQ";
-            this.buttonAddEQ.Size = new System.Drawing.Size(64, 23);
-            this.buttonAddEQ.TabIndex = 0;
-            this.buttonAddEQ.Text = "Add EO";
-            this.buttonAddEQ.Click += new System.EventHandler(this.buttonAddEQ_Click);
+            this.buttonAddEO.Location = new System.Drawing.Point(8, 176);
+            this.buttonAddEO.Name = "buttonAddEO";
+            this.buttonAddEO.Size = new System.Drawing.Size(64, 23);
+            this.buttonAddEO.TabIndex = 0;
+            this.buttonAddEO.Text = "Add EO";
+            this.buttonAddEO.Click += new System.EventHandler(this.buttonAddEO_Click);
             // 
             // dataGridEOs
             // 
@@ -101,7 +101,7 @@ namespace FPAnalysisTool
             this.dataGridEOs.ReadOnly = true;
             this.dataGridEOs.Size = new System.Drawing.Size(352, 160);
             this.dataGridEOs.TabIndex = 2;
-            this.dataGridEOs.Navigate += new System.Windows.Forms.NavigateEventHandler(this.dataGridEQs_Navigate);
+            this.dataGridEOs.Navigate += new System.Windows.Forms.NavigateEventHandler(this.dataGridEOs_Navigate);
             // 
             // buttonRefresh
             // 
@@ -136,29 +136,29 @@ namespace FPAnalysisTool
             this.Controls.Add(this.buttonEditEO);
             this.Controls.Add(this.buttonRefresh);
             this.Controls.Add(this.dataGridEOs);
-            this.Controls.Add(this.buttonAddEQ);
+            this.Controls.Add(this.buttonAddEO);
             this.Name = "EOList";
             this.ShowInTaskbar = false;
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
             this.Text = "List Of EOs";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-            this.Load += new System.EventHandler(this.EQList_Load);
+            this.Load += new System.EventHandler(this.EOList_Load);
             ((System.ComponentModel.ISupportInitialize)(this.dataGridEOs)).EndInit();
             this.ResumeLayout(false);
 
 		}
 		#endregion
 
-		private void buttonAddEQ_Click(object sender, System.EventArgs e)
+		private void buttonAddEO_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
 				DBConnectionUtilities gUtilities = new DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
 				// Pass new EO
-				EOForm EOForm = new EOForm(this.mainFormRef, false, -1);
-				EOForm.ShowDialog();
+				EOForm eoForm = new EOForm(this.mainFormRef, false, -1);
+				eoForm.ShowDialog();
 				// Call EO form, if an op has been added, refresh grid.
-				if(EOForm.EOID != -1)
+				if(eoForm.EOID != -1)
 				{
 					// Lets the caller learn through EOAdded that at least one output was added
 					// while this window was open.
@@ -177,11 +177,11 @@ namespace FPAnalysisTool
 			return;
 		}
 
-		private void dataGridEQs_Navigate(object sender, System.Windows.Forms.NavigateEventArgs ne)
+		private void dataGridEOs_Navigate(object sender, System.Windows.Forms.NavigateEventArgs ne)
 		{
 		}
 
-		private void EQList_Load(object sender, System.EventArgs e)
+		private void EOList_Load(object sender, System.EventArgs e)
 		{
 			DBConnectionUtilities gUtilities = new DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
 			// Only Name, Description and FPCount are shown; EOID is left out of the grid and
@@ -219,9 +219,8 @@ namespace FPAnalysisTool
 					return;
 				}
 			}
-			catch(IndexOutOfRangeException ie)
+			catch(IndexOutOfRangeException)
 			{
-                ie.ToString();
 				return;
 			}
 
@@ -230,17 +229,17 @@ namespace FPAnalysisTool
 
 			// The grid row index is used directly against the table's Rows; this holds because
 			// sorting is off, so view order matches table order.
-			object itemArray = dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[hti.Row].ItemArray.GetValue(0);
+			object oName = dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[hti.Row].ItemArray.GetValue(0);
 			// Outputs that share a name are told apart by their place among the rows of that
 			// name, which the grid and the lookup below both list in EOID order.
 			int nSameNameAbove = 0;
 			for(int nRow = 0; nRow < hti.Row; nRow++)
-				if(dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[nRow].ItemArray.GetValue(0).Equals(itemArray))
+				if(dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[nRow].ItemArray.GetValue(0).Equals(oName))
 					nSameNameAbove++;
 			string selectStmt = "SELECT EOID FROM ExternalOutputs WHERE ";
 			selectStmt += "Name = ? ORDER BY EOID";
 			OleDbCommand selectCmd = new OleDbCommand(selectStmt, gUtilities.GetOpenedConnection());
-			selectCmd.Parameters.AddWithValue("@Name", itemArray.ToString());
+			selectCmd.Parameters.AddWithValue("@Name", oName.ToString());
 			OleDbDataAdapter adapter = new OleDbDataAdapter(selectCmd);
 			DataSet thisDS = new DataSet();
 			adapter.Fill(thisDS, "ExternalOutputs");
@@ -270,30 +269,28 @@ namespace FPAnalysisTool
 					return;
 				}
 			}
-			catch(IndexOutOfRangeException ie)
+			catch(IndexOutOfRangeException)
 			{
-                ie.ToString();
 				return;
 			}
 
 			DataView dv = (DataView)dataGridEOs.DataSource;
 			DBConnectionUtilities gUtilities = new DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
 
-			object itemArray = dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[hti.Row].ItemArray.GetValue(0);
+			object oName = dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[hti.Row].ItemArray.GetValue(0);
 			int nSameNameAbove = 0;
 			for(int nRow = 0; nRow < hti.Row; nRow++)
-				if(dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[nRow].ItemArray.GetValue(0).Equals(itemArray))
+				if(dv.DataViewManager.DataSet.Tables["ExternalOutputs"].Rows[nRow].ItemArray.GetValue(0).Equals(oName))
 					nSameNameAbove++;
 			string selectStmt = "SELECT EOID FROM ExternalOutputs WHERE ";
 			selectStmt += "Name = ? ORDER BY EOID";
 			OleDbCommand selectCmd = new OleDbCommand(selectStmt, gUtilities.GetOpenedConnection());
-			selectCmd.Parameters.AddWithValue("@Name", itemArray.ToString());
+			selectCmd.Parameters.AddWithValue("@Name", oName.ToString());
 			OleDbDataAdapter adapter = new OleDbDataAdapter(selectCmd);
 			DataSet thisDS = new DataSet();
 			adapter.Fill(thisDS, "ExternalOutputs");
 			// Same name-to-ID lookup as in edit.
-			string nEOIDtmp = thisDS.Tables["ExternalOutputs"].Rows[nSameNameAbove]["EOID"].ToString();
-			int nEOID = Convert.ToInt32(nEOIDtmp);
+			int nEOID = Convert.ToInt32(thisDS.Tables["ExternalOutputs"].Rows[nSameNameAbove]["EOID"]);
 
 			// Delete the EO itself.
 			string deleteStmt = "DELETE FROM ExternalOutputs ";

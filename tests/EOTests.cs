@@ -8,7 +8,7 @@ public class EOTests
     static void AddEO(EOList list, string name, string[] ilfs, string[] eifs, int dets)
     {
         Gui.When<EOForm>(form => ReferencingDialogs.Fill<EODETForm>(form, name, ilfs, eifs, dets));
-        Gui.Click(list, "buttonAddEQ");
+        Gui.Click(list, "buttonAddEO");
     }
 
     [Fact]
@@ -66,7 +66,7 @@ public class EOTests
             // Close on a new, unsaved EO leaves without adding one.
             bool closedUnsaved = false;
             Gui.When<EOForm>(form => { Gui.Click(form, "buttonOK"); closedUnsaved = !form.Visible; form.Close(); });
-            Gui.Click(list, "buttonAddEQ");
+            Gui.Click(list, "buttonAddEO");
             Assert.True(closedUnsaved);
             Assert.Equal(0L, Db.Value("SELECT COUNT(*) FROM ExternalOutputs"));
 
