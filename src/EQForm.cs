@@ -415,12 +415,12 @@ namespace FPAnalysisTool
 					"EQID = " + ((m_bBeingEdited == true) ? m_nEQIDForEdit : m_nEQID) +
 					")";
 
-				System.Data.OleDb.OleDbCommand oleDbCmdInsertEQName =
+				System.Data.OleDb.OleDbCommand oleDbCmdUpdateEQILFs =
 					new System.Data.OleDb.OleDbCommand(strEQSQLCommandForInquiryILF);
-				oleDbCmdInsertEQName.Parameters.AddWithValue("@ContributingILFs", m_strILFIDs);
-				oleDbCmdInsertEQName.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
+				oleDbCmdUpdateEQILFs.Parameters.AddWithValue("@ContributingILFs", m_strILFIDs);
+				oleDbCmdUpdateEQILFs.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
 
-				oleDbCmdInsertEQName.ExecuteNonQuery();
+				oleDbCmdUpdateEQILFs.ExecuteNonQuery();
 				// DETs can be added only once at least one ILF has been attached to the saved EQ.
 				buttonAddDET.Enabled = true;
 			}//end if
@@ -520,12 +520,12 @@ namespace FPAnalysisTool
 			else
 			{
 				// get the EQID for the edit
-				string strSQLUpdateILFNameDescription = "UPDATE ExternalInquiries " +
+				string strSQLUpdateEQNameDescription = "UPDATE ExternalInquiries " +
 					"SET Name = ?" + Constants.StringConstants.columnValueDelimiter +
 					"Description = ?";
-				strSQLUpdateILFNameDescription += "WHERE EQID = " + m_nEQIDForEdit;
+				strSQLUpdateEQNameDescription += "WHERE EQID = " + m_nEQIDForEdit;
 				System.Data.OleDb.OleDbCommand oleDbCmdUpdateValues =
-					new System.Data.OleDb.OleDbCommand(strSQLUpdateILFNameDescription);
+					new System.Data.OleDb.OleDbCommand(strSQLUpdateEQNameDescription);
 				oleDbCmdUpdateValues.Parameters.AddWithValue("@Name", textBoxName.Text);
 				oleDbCmdUpdateValues.Parameters.AddWithValue("@Description", textBoxDescription.Text);
 				oleDbCmdUpdateValues.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
@@ -573,12 +573,12 @@ namespace FPAnalysisTool
 					"EQID = " + ((m_bBeingEdited == true) ? m_nEQIDForEdit : m_nEQID) +
 					")";
 
-				System.Data.OleDb.OleDbCommand oleDbCmdInsertEQName =
+				System.Data.OleDb.OleDbCommand oleDbCmdUpdateEQEIFs =
 					new System.Data.OleDb.OleDbCommand(strEQSQLCommandForInquiryEIF);
-				oleDbCmdInsertEQName.Parameters.AddWithValue("@ContributingEIFs", m_strEIFIDs);
-				oleDbCmdInsertEQName.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
+				oleDbCmdUpdateEQEIFs.Parameters.AddWithValue("@ContributingEIFs", m_strEIFIDs);
+				oleDbCmdUpdateEQEIFs.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
 
-				oleDbCmdInsertEQName.ExecuteNonQuery();
+				oleDbCmdUpdateEQEIFs.ExecuteNonQuery();
 			}//end if
 		}//end method
 
@@ -616,9 +616,9 @@ namespace FPAnalysisTool
 
 				oleDbAdapter.Fill(dataSetResults, "ExternalInquiries");
 				// get name
-				string strILFName = dataSetResults.Tables["ExternalInquiries"].Rows[0]["Name"].ToString();
+				string strEQName = dataSetResults.Tables["ExternalInquiries"].Rows[0]["Name"].ToString();
 				// get desription
-				string strILFDescription = dataSetResults.Tables["ExternalInquiries"].Rows[0]["Description"].ToString();
+				string strEQDescription = dataSetResults.Tables["ExternalInquiries"].Rows[0]["Description"].ToString();
 
                 // get the ILFIDs
                 m_strILFIDs = dataSetResults.Tables["ExternalInquiries"].Rows[0]["ContributingILFs"].ToString();
@@ -720,14 +720,14 @@ namespace FPAnalysisTool
 				}//end if
 
 				// show these as well, after they're all loaded
-				textBoxName.Text = strILFName;
-				textBoxDescription.Text = strILFDescription;
+				textBoxName.Text = strEQName;
+				textBoxDescription.Text = strEQDescription;
 			}//end if
 		}//end method
 
 		private void buttonEditDET_Click(object sender, System.EventArgs e)
 		{
-			DBConnectionUtilities dbConnectionUtilities_ILF = new Utilities.DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
+			DBConnectionUtilities dbConnectionUtilities_EQ = new Utilities.DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
 
 			System.Windows.Forms.DataGrid.HitTestInfo myHitTest = null;
 			// supply a hitTest for getting the index of the item selected in the DataGrid
@@ -751,15 +751,15 @@ namespace FPAnalysisTool
 
 			// The row index is applied to the underlying table, not to the view. The two line up
 			// only while AllowSorting is off.
-			object oNameOfEI = theFormsGrid.DataViewManager.DataSet.Tables["EQDET"].Rows[myHitTest.Row].ItemArray[0];
-			object oDescriptionOfEI = theFormsGrid.DataViewManager.DataSet.Tables["EQDET"].Rows[myHitTest.Row].ItemArray[1];
+			object oNameOfDET = theFormsGrid.DataViewManager.DataSet.Tables["EQDET"].Rows[myHitTest.Row].ItemArray[0];
+			object oDescriptionOfDET = theFormsGrid.DataViewManager.DataSet.Tables["EQDET"].Rows[myHitTest.Row].ItemArray[1];
 
 			// now call the form to edit with this
 			EQDETForm newDetForm = new EQDETForm(
 				((m_bBeingEdited == true) ? m_nEQIDForEdit : m_nEQID),		//The EQID of the parent
                 true,														//can edit this time
-				oNameOfEI.ToString(),
-				oDescriptionOfEI.ToString());
+				oNameOfDET.ToString(),
+				oDescriptionOfDET.ToString());
 			newDetForm.ShowDialog();
 		}//end method
 
@@ -798,7 +798,7 @@ namespace FPAnalysisTool
 				{
 					// now we need to set the ID:
 					DBConnectionUtilities dbConnectionUtilities_EQ = new DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
-					System.Data.OleDb.OleDbCommand oleDbCmdUpdateEQID = null;
+					System.Data.OleDb.OleDbCommand oleDbCmdUpdateTotalFPs = null;
 
 					string strSQLCommand = "SELECT * FROM ExternalInquiries";
 					string strWhereClause = " WHERE (" +
@@ -822,12 +822,12 @@ namespace FPAnalysisTool
 					// none, and this count plus the EIF count is passed as the file reference total.
 					char [] cvdStrings = {','};
 					string [] strILFIndices = strILFIDs.Split(cvdStrings, StringSplitOptions.RemoveEmptyEntries);
-					int nILFRefCount = strILFIndices.Length;
+					int nFileRefCount = strILFIndices.Length;
 
 					string strEIFIDs = dataSetResults.Tables["ExternalInquiries"].Rows[0]["ContributingEIFs"].ToString();
 					// same delimiter
 					string [] strEIFIndices = strEIFIDs.Split(cvdStrings, StringSplitOptions.RemoveEmptyEntries);
-					nILFRefCount += strEIFIndices.Length;
+					nFileRefCount += strEIFIndices.Length;
 
 					// get num of DETs that this EQ owns
 					strSQLCommand = "SELECT * FROM EQDET";
@@ -841,7 +841,7 @@ namespace FPAnalysisTool
 					int nNumOfDETs = dataSetResults.Tables["EQDET"].Rows.Count;
 
 					// get num of FPs
-					int nNumOfFPs = Utilities.UtilitiesForEQs.GetNumberOfFPs(nNumOfDETs, nILFRefCount);
+					int nNumOfFPs = Utilities.UtilitiesForEQs.GetNumberOfFPs(nNumOfDETs, nFileRefCount);
 
 					// The stored FPCount is replaced, not added to, so closing the form again
 					// gives the same value.
@@ -850,9 +850,9 @@ namespace FPAnalysisTool
 					strSQLUpdateTotalFPs += " WHERE (" +
 						"EQID = " + m_nEQID + ")";
 
-					oleDbCmdUpdateEQID = new System.Data.OleDb.OleDbCommand(strSQLUpdateTotalFPs);
-					oleDbCmdUpdateEQID.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
-					oleDbCmdUpdateEQID.ExecuteNonQuery();
+					oleDbCmdUpdateTotalFPs = new System.Data.OleDb.OleDbCommand(strSQLUpdateTotalFPs);
+					oleDbCmdUpdateTotalFPs.Connection = dbConnectionUtilities_EQ.GetOpenedConnection();
+					oleDbCmdUpdateTotalFPs.ExecuteNonQuery();
 				}//end try
 				catch(System.Data.OleDb.OleDbException)
 				{
