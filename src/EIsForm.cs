@@ -354,7 +354,7 @@ namespace FPAnalysisTool
 						strUpdateCmd.Connection = dbConnectionUtilities.GetOpenedConnection();
 						strUpdateCmd.ExecuteNonQuery();
 					}
-					catch(OleDbException exp)
+					catch(OleDbException)
 					{
 					}
 				}
@@ -390,7 +390,7 @@ namespace FPAnalysisTool
 				String strNameOfILF = dataSetILFsTable.Tables["ILF"].Rows[0]["Name"].ToString();
 				dataGridILFs.DataSource = dataSetILFsTable.Tables["ILF"].DefaultView;
 			}
-			catch (OleDbException oe)
+			catch (OleDbException)
 			{
 			}
 		}
@@ -475,7 +475,7 @@ namespace FPAnalysisTool
 						ildaForILFsTable.Fill(dataSetEITable, "ILF");
 						dataGridILFs.DataSource = dataSetEITable.Tables["ILF"].DefaultView;
 					}
-					catch (OleDbException oe)
+					catch (OleDbException)
 					{
 					}
 				}
@@ -494,7 +494,7 @@ namespace FPAnalysisTool
 			try
 			{
 				Utilities.DBConnectionUtilities dbConnectionUtilities = new Utilities.DBConnectionUtilities("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=FPAnalysisTool.mdb");
-				OleDbCommand strInsertCmd = null;
+				OleDbCommand strUpdateCmd = null;
 				string strSQL = "SELECT * FROM ExternalInput";
 				string strExpr = " WHERE (";
 				strExpr += "ExternalInputID = " + (m_bBeingEdited? m_nEIIDForEdit:m_nEIID) + ")";
@@ -538,11 +538,11 @@ namespace FPAnalysisTool
 				strExpr = " WHERE (";
 				strExpr += "ExternalInputID = " + m_nEIID + ")";
 				strSQLForUpdate1 += strAssgmt + strExpr;
-				strInsertCmd = new OleDbCommand(strSQLForUpdate1);
-				strInsertCmd.Connection = dbConnectionUtilities.GetOpenedConnection();
-				strInsertCmd.ExecuteNonQuery();
+				strUpdateCmd = new OleDbCommand(strSQLForUpdate1);
+				strUpdateCmd.Connection = dbConnectionUtilities.GetOpenedConnection();
+				strUpdateCmd.ExecuteNonQuery();
 			}
-			catch (OleDbException exp)
+			catch (OleDbException)
 			{
 			}
 		}
@@ -653,7 +653,7 @@ namespace FPAnalysisTool
 				ildaForILFsTable.Fill(dataSetILFsTable, "ILF");
 				dataGridILFs.DataSource = dataSetILFsTable.Tables["ILF"].DefaultView;
 			}
-			catch (OleDbException oe)
+			catch (OleDbException)
 			{
 			}
 		}
@@ -690,7 +690,7 @@ namespace FPAnalysisTool
 					return;
 				}
 			}
-			catch (IndexOutOfRangeException ex)
+			catch (IndexOutOfRangeException)
 			{
 				return;
 			}
@@ -741,7 +741,7 @@ namespace FPAnalysisTool
 					return;
 				}
 			}
-			catch (IndexOutOfRangeException ex)
+			catch (IndexOutOfRangeException)
 			{
 				return;
 			}
@@ -791,7 +791,7 @@ namespace FPAnalysisTool
 					strUpdateCmd.Connection = dbConnectionUtilities.GetOpenedConnection();
 					strUpdateCmd.ExecuteNonQuery();
 				}
-				catch(OleDbException exp)
+				catch(OleDbException)
 				{
 				}
 			}
@@ -812,7 +812,7 @@ namespace FPAnalysisTool
 					return;
 				}
 			}
-			catch (IndexOutOfRangeException ex)
+			catch (IndexOutOfRangeException)
 			{
 				return;
 			}
