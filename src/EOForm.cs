@@ -63,9 +63,6 @@ namespace FPAnalysisTool
 			}
 		}
 
-		private int ilfCount = -1;
-		private int eifCount = -1;
-
 		/// <summary>
 		/// See Form1, mentioned below.
 		/// </summary>
@@ -913,7 +910,7 @@ namespace FPAnalysisTool
 					return;
 				}
 			}
-			catch (IndexOutOfRangeException indexErr)
+			catch (IndexOutOfRangeException)
 			{
 				return;
 			}
@@ -980,7 +977,7 @@ namespace FPAnalysisTool
 
 					command.ExecuteNonQuery();
 				}
-				catch (OleDbException oleErr)
+				catch (OleDbException)
 				{
 				}
 			}
@@ -1028,7 +1025,7 @@ namespace FPAnalysisTool
 						dataSet.Tables["EIF"].DefaultView;
 				}
 			}
-			catch (OleDbException oleErr)
+			catch (OleDbException)
 			{
 			}
 		}
@@ -1061,7 +1058,7 @@ namespace FPAnalysisTool
 					return;
 				}
 			}
-			catch (IndexOutOfRangeException indexErr)
+			catch (IndexOutOfRangeException)
 			{
 				return;
 			}
@@ -1124,7 +1121,7 @@ namespace FPAnalysisTool
 
 					command.ExecuteNonQuery();
 				}
-				catch (OleDbException oleErr)
+				catch (OleDbException)
 				{
 				}
 			}
@@ -1173,7 +1170,7 @@ namespace FPAnalysisTool
 						dataSet.Tables["ILF"].DefaultView;
 				}
 			}
-			catch (OleDbException oleErr)
+			catch (OleDbException)
 			{
 			}
 		}
@@ -1197,7 +1194,7 @@ namespace FPAnalysisTool
 					return;
 				}
 			}
-			catch (IndexOutOfRangeException indexErr)
+			catch (IndexOutOfRangeException)
 			{
 				return;
 			}
@@ -1267,7 +1264,7 @@ namespace FPAnalysisTool
 					return;
 				}
 			}
-			catch (IndexOutOfRangeException indexErr)
+			catch (IndexOutOfRangeException)
 			{
 				return;
 			}
