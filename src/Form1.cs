@@ -99,7 +99,7 @@ namespace FPAnalysisTool
 			this.buttonBusinessProcesses.Size = new System.Drawing.Size(176, 40);
 			this.buttonBusinessProcesses.TabIndex = 0;
 			this.buttonBusinessProcesses.Text = "Show Business Processes";
-			this.buttonBusinessProcesses.Click += new System.EventHandler(this.buttonEIs_Click);
+			this.buttonBusinessProcesses.Click += new System.EventHandler(this.buttonBusinessProcesses_Click);
 			// 
 			// buttonILFs
 			// 
@@ -312,7 +312,7 @@ namespace FPAnalysisTool
 		/// <param name="e">
 		/// Click event information
 		/// </param>
-		private void buttonEIs_Click(object sender, System.EventArgs e)
+		private void buttonBusinessProcesses_Click(object sender, System.EventArgs e)
 		{
 			// Close all other child windows.
 

@@ -150,7 +150,7 @@ namespace FPAnalysisTool {
             this.textBoxDescription.Size = new System.Drawing.Size(264, 48);
             this.textBoxDescription.TabIndex = 3;
             this.textBoxDescription.Text = "";
-            this.textBoxDescription.TextChanged += new System.EventHandler(this.textBox1_TextChanged);
+            this.textBoxDescription.TextChanged += new System.EventHandler(this.textBoxDescription_TextChanged);
             // 
             // groupBoxInfluence
             // 
@@ -166,7 +166,7 @@ namespace FPAnalysisTool {
             this.groupBoxInfluence.TabIndex = 4;
             this.groupBoxInfluence.TabStop = false;
             this.groupBoxInfluence.Text = "Influence";
-            this.groupBoxInfluence.Enter += new System.EventHandler(this.groupBox1_Enter);
+            this.groupBoxInfluence.Enter += new System.EventHandler(this.groupBoxInfluence_Enter);
             // 
             // radioThree
             // 
@@ -265,11 +265,11 @@ namespace FPAnalysisTool {
         /// This handler is wired in InitializeComponent. Removing it also needs the matching +=
         /// removed there.
         /// </summary>
-        private void textBox1_TextChanged(object sender, System.EventArgs e) {
+        private void textBoxDescription_TextChanged(object sender, System.EventArgs e) {
 
         }
 
-        private void groupBox1_Enter(object sender, System.EventArgs e) {
+        private void groupBoxInfluence_Enter(object sender, System.EventArgs e) {
 
         }
 
